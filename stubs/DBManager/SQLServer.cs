@@ -3,7 +3,7 @@
  * Runs the library's T-SQL on SQLite (Mono.Data.Sqlite), translating only what the library uses:
  * ISNULL( to IFNULL(, "select top N" to "LIMIT N", getdate() and convert(varchar(n), x, 120) as
  * registered functions, quoted culture-format date literals and DateTime parameters to
- * 'yyyy-MM-dd HH:mm:ss'. The connection string is appSettings "ConnectionString".
+ * 'yyyy-MM-dd HH:mm:ss' (also culture-format date text passed as a string parameter). The connection string is appSettings "ConnectionString".
  */
 using System;
 using System.Collections.Generic;
@@ -117,6 +117,8 @@ namespace DBManager
                 {
                     object v = p.Value ?? DBNull.Value;
                     if (v is DateTime) v = ((DateTime)v).ToString(DateFormat);
+                    //SQL Server把区域格式的日期文本转换为datetime保存
+                    if (v is string) v = DateText((string)v) ?? v;
                     cmd.Parameters.Add(new SqliteParameter(p.ParameterName, v));
                 }
             }
@@ -135,11 +137,17 @@ namespace DBManager
         //SQL Server按当前区域格式转换日期文本,此处转换为保存的格式
         static string DateLiteral(string quoted, string text)
         {
-            if (!Regex.IsMatch(text, @"^\d{1,4}[/.\-]\d{1,2}[/.\-]\d{1,4}( .+)?$")) return quoted;
+            string d = DateText(text);
+            return d == null ? quoted : "'" + d + "'";
+        }
+
+        static string DateText(string text)
+        {
+            if (!Regex.IsMatch(text, @"^\d{1,4}[/.\-]\d{1,2}[/.\-]\d{1,4}( .+)?$")) return null;
             DateTime d;
-            if (Regex.IsMatch(text, @"^\d{4}-\d{2}-\d{2}( \d{2}:\d{2}:\d{2})?$")) return quoted;
-            if (!DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out d)) return quoted;
-            return "'" + d.ToString(DateFormat) + "'";
+            if (Regex.IsMatch(text, @"^\d{4}-\d{2}-\d{2}( \d{2}:\d{2}:\d{2})?$")) return null;
+            if (!DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out d)) return null;
+            return d.ToString(DateFormat);
         }
 
         [SqliteFunction(Name = "getdate", Arguments = 0, FuncType = FunctionType.Scalar)]
