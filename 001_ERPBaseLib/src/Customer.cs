@@ -336,6 +336,10 @@ namespace ERPBaseLib
                     {
                         continue;
                     }
+                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                    {
+                        pInfo.SetValue(this, ERPBaseLib.DbReader.HackType(dt.Rows[0][pInfo.Name], pInfo.PropertyType), null);
+                    }
                     else
                     {
                         pInfo.SetValue(this, dt.Rows[0][pInfo.Name].ToString(), null);
