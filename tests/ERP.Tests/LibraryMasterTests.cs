@@ -6,6 +6,7 @@ using System.Linq;
 using ERPBaseLib;
 using Xunit;
 using static ERP.Tests.LibrarySite;
+using static ERPBaseLib.iChartData;
 
 namespace ERP.Tests
 {
@@ -112,6 +113,89 @@ namespace ERP.Tests
                 r += "|" + m.Name + " " + new ProductCategory().GetList("", "", "").Rows.Count + "|" + c.Delete();
                 return r + "|" + m.Delete() + " " + new ProductCategory().GetList("", "", "").Rows.Count;
             }));
+        }
+
+        // A closed February (db_KJQ) with 50 bottles of p1 at its start in s1, and stock movements on both sides of 1 February.
+        const string Stock = "INSERT INTO db_KJQ(ID,CID_Code,iYear,iMonth) VALUES(1,'C01',2025,12),(2,'C01',2026,2);" +
+            "INSERT INTO db_StockMonthRpt(CID_Code,iYear,iMonth,StockID,ProductID,Model,Grade,Unit,qc_Amount,qc_Money) VALUES('C01',2026,2,'s1','p1','15kg','','瓶',50,5000);" +
+            "INSERT INTO db_LSZB_Stock(CID_Code,StockID,ProductID,Model,Grade,Unit,BillName,Amount,CostMoney,ywDate) VALUES('C01','s1','p1','15kg','','瓶','销售出库单',4,400,'2026-01-31 23:59:59')," +
+            "('C01','s1','p1','15kg','','瓶','销售出库单',3,300,'2026-02-01 00:00:00'),('C01','s1','p1','15kg','','瓶','采购入库单',10,1000,'2026-03-01 08:00:00');" +
+            "INSERT INTO db_Caigou_Index(IDKey,BillName,ywDate,CID_Code,CustomerID,StockID) VALUES('c1','采购入库单','2026-02-10 08:00:00','C01','cus1','s1'),('c0','采购入库单','2026-01-20 08:00:00','C01','cus1','s1');" +
+            "INSERT INTO db_Caigou(BillKey,ProductID,Model,Unit,Grade,Amount) VALUES('c1','p1','15kg','瓶','',10),('c0','p1','15kg','瓶','',7);";
+
+        [Fact]
+        public void L16_Products()
+        {
+            Rows(Stock);
+            Assert.Equal("液化气 YHQ 15kg 120 a.png b.png|颜色=红|钢瓶 GP 2|1|57 100", Call(a =>
+            {
+                Product p = new Product { CID_Code = "C01", Code = "2", ProductName = "液化气", Model = "15kg", Unit = "瓶", xsPrice = 120 };
+                p.ProductImages = new System.Collections.Generic.List<Product.TProductImage> { new Product.TProductImage { Url = "a.png", Flag = 0 }, new Product.TProductImage { Url = "b.png", Flag = 1 } };
+                p.ExtFields = new System.Collections.Generic.List<Product.TExtField> { new Product.TExtField { FieldName = "颜色", FieldValue = "红" } };
+                p.AddProduct();
+                Product b = new Product(p.IDCode);
+                string r = b.ProductName + " " + b.Pinying + " " + b.Model + " " + b.xsPrice.ToString("0") + " " + string.Join(" ", b.ProductImages.Select(i => i.Url)) + "|" + b.ExtFields[0].FieldName + "=" + b.ExtFields[0].FieldValue;
+                b.ProductName = "钢瓶";
+                b.AddProduct();
+                Product m = new Product();
+                m.GetModel(p.IDCode);
+                r += "|" + m.ProductName + " " + m.Pinying + " " + new Product().GetList("", "", "").Rows.Count;
+                m.Delete();
+                decimal cost;
+                return r + "|" + new Product().GetList("", "", "").Rows.Count + "|" + new Product().GetStockAmount("s1", "p1", "15kg", "瓶", "", out cost) + " " + cost.ToString("0");
+            }));
+        }
+
+        [Fact]
+        public void L18_StockHouses()
+        {
+            Rows(Stock + "INSERT INTO db_Stock(IDCode,CID_Code,Code,StockName,Enabled,uList) VALUES('s1','C01','01','一号库',1,'admin,boss');" +
+                "INSERT INTO db_DayRpt_Index(IDKey,ywDate,StockID) VALUES('d1','2026-03-02 08:00:00','s1');INSERT INTO db_DayRpt(BillKey,ProductID,Model,Grade,Unit,Amount,RecoveryAmount) VALUES('d1','p1','15kg','','瓶',6,5)");
+            Assert.Equal("二号库 1 0|1|-1|0 2|50 10 3 57|6 5|20", Call(a =>
+            {
+                StockHouse h = new StockHouse { Code = "02", StockName = "二号库", Enabled = 1, uList = "boss", inMobile = 0, AutoCheck = 0 };
+                h.Save();
+                StockHouse b = new StockHouse(h.IDCode);
+                string r = b.StockName + " " + b.Enabled + " " + b.LessZero;
+                StockHouse c = new StockHouse { Code = "0201", StockName = "货架", ParentId = h.IDCode, inMobile = 1, AutoCheck = 1 };
+                c.Save();
+                StockHouse m = new StockHouse();
+                m.GetModel(c.IDCode);
+                r += "|" + new StockHouse().GetList("", "ParentId='" + h.IDCode + "'", "").Rows.Count + "|" + h.Delete();
+                r += "|" + m.Delete() + " " + new StockHouse().GetList("", "", "").Rows.Count;
+                StockHouse.TRowsData t = (StockHouse.TRowsData)StockHouse.GetStock(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "s1")[0];
+                StockHouse.TRowsData d = (StockHouse.TRowsData)StockHouse.GetRptDayAmount(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "s1")[0];
+                return r + "|" + t.qc_Amount + " " + t.cg_Amount + " " + t.xs_Amount + " " + t.jc_Amount + "|" + d.jc_Amount + " " + d.jc_EmptyAmount + "|" + StockHouse.getUserStockList("C01", "boss").Rows.Count + StockHouse.getUserStockList("C01", "clerk").Rows.Count;
+            }));
+        }
+
+        [Fact]
+        public void L12_CustomerReports()
+        {
+            Rows("INSERT INTO db_CustomerStockDay(CID_Code,CustomerID,CloseDate,ProductID,Model,Grade,Unit,Amount) VALUES('C01','cus1','2026-02-28 00:00:00','p1','15kg','','瓶',5)");
+            Call(a => BillHelper.Check("1", "bill1", false));
+            Assert.Equal("东方饭店 液化气 8|1|240 0|240 240", Call(a =>
+            {
+                Customer.CustomerStockRpt c = (Customer.CustomerStockRpt)Customer.GetDayStock(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01")[0];
+                Customer.CustomerYSYFRpt y = (Customer.CustomerYSYFRpt)Customer.GetYSMoney(2026, 3, "C01", "cus1")[0];
+                double[] m = Customer.GetMoney("cus1", "C01");
+                return c.CustomerName + " " + c.ProductName + " " + c.Amount + "|" + Customer.GetCustomerDayStockInCompany(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01").Count + "|" + m[0] + " " + m[1] + "|" + y.fsMoney + " " + y.qmMoney;
+            }));
+        }
+
+        [Fact]
+        public void L19_SaleCharts()
+        {
+            Rows("INSERT INTO db_Xiaoshou_Index(IDKey,BillName,ywDate,CID_Code,StockID) VALUES('b0','销售出库单','2025-12-31 23:59:59','C01','s1'),('b9','销售出库单','2026-12-31 23:59:59','C01','s1');" +
+                "INSERT INTO db_Xiaoshou(BillKey,ProductID,Model,Unit,Amount) VALUES('b0','p1','15kg','瓶',9),('b9','p1','15kg','瓶',4)");
+            string y = Call(a => SaleProductYearAmountChart("s1", "p1", "15kg", "瓶", 2026));
+            Assert.Equal(12, y.Split(new[] { "name:" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("{name:'1月',value:0,color:'#9f7961'},{name:'2月',value:0,", y);
+            Assert.Contains("{name:'3月',value:'3',color:'#bc6666'}", y);
+            Assert.Contains("{name:'12月',value:'4',", y);
+            string m = Call(a => SaleProductMonthAmountChart("", "", "", "", 2026, 3));
+            Assert.Equal(31, m.Split(new[] { "name:" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("{name:'03-05',value:'2',color:'#bc6666'},{name:'03-06',value:'1',", m);
         }
     }
 }
