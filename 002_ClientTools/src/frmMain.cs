@@ -389,9 +389,8 @@ namespace ClientTools
                         {
                             PrintPreviewDialog printPreviewDialog1 = new PrintPreviewDialog();
                             printPreviewDialog1.Document = pd;
-                            IntPtr p = GetDesktopWindow();
                             printPreviewDialog1.Show(this);
-                            SetWindowPos(printPreviewDialog1.Handle, -1, 0, 0, 0, 0, 0x0003);
+                            printPreviewDialog1.TopMost = true;
                         }
                         else
                         {
@@ -503,9 +502,8 @@ namespace ClientTools
                     {
                         PrintPreviewDialog printPreviewDialog1 = new PrintPreviewDialog();
                         printPreviewDialog1.Document = pd;
-                        IntPtr p = GetDesktopWindow();
                         printPreviewDialog1.Show(this);
-                        SetWindowPos(printPreviewDialog1.Handle, -1, 0, 0, 0, 0, 0x0003);
+                        printPreviewDialog1.TopMost = true;
                     }
                     else
                     {
@@ -609,6 +607,8 @@ namespace ClientTools
         public void PrintBarCode(string code, bool isPreview)
         {
             this.CurrBillID = "barcode";
+            this.txtBarCode.Text = code;
+            getQrCodeImage(code);
             if (this.lstPrinter.Text == "" || this.lstPrinter.Text == null)
             {
                 MessageBox.Show("缺少打印机");
