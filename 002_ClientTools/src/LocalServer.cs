@@ -40,6 +40,8 @@ namespace GalriNex
                 listener = null;
                 return false;
             }
+            //在Mono下没有盘符:d:\web即当前目录下的web
+            if (Path.DirectorySeparatorChar == '/' && webRoot.Length > 2 && webRoot[1] == ':') webRoot = webRoot.Substring(3).Replace('\\', '/');
             root = Path.GetFullPath(webRoot);
             Thread t = new Thread(Listen);
             t.IsBackground = true;
