@@ -29,6 +29,7 @@ namespace ERP.Tests
         public readonly string Data = Path.Combine(Path.GetTempPath(), "erpcloud-" + Guid.NewGuid().ToString("N"));
         public readonly string PdfDir = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "PDF");
         private readonly Process cloud;
+        public Thread UiThread;
 
         public ClientFixture()
         {
@@ -53,11 +54,20 @@ namespace ERP.Tests
             File.Copy(Path.Combine(bin, "barcode.txt"), Path.Combine(Folder, "barcode.txt"), true);
             File.Delete(Path.Combine(Folder, "paper.ini"));
             File.WriteAllText(Path.Combine(Folder, "setting.ini"), "A4");
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(repo, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("CHROME_LOG", Path.Combine(Data, "chrome.log"));
+            Start();
+        }
+
+        /// <summary>Starts Program.Main as a user would and waits for the window.</summary>
+        public void Start()
+        {
+            Form = null;
             MethodInfo main = typeof(frmMain).Assembly.GetType("GalriNex.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-            Thread ui = new Thread(() => main.Invoke(null, new object[] { new[] { "admin" } }));
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
+            UiThread = new Thread(() => main.Invoke(null, new object[] { new[] { "admin" } }));
+            UiThread.SetApartmentState(ApartmentState.STA);
+            UiThread.IsBackground = true;
+            UiThread.Start();
             for (int i = 0; i < 600 && (Form == null || !Form.IsHandleCreated || !OnUi(f => f.Visible)); i++)
             {
                 Thread.Sleep(100);
@@ -136,7 +146,7 @@ namespace ERP.Tests
         {
             cloud.Kill();
             Directory.Delete(Data, true);
-            Form.Invoke((Action)(() => Application.Exit()));
+            if (UiThread.IsAlive) Form.Invoke((Action)(() => Application.Exit()));
             foreach (string file in Files) File.Delete(Path.Combine(Folder, file));
             foreach (string dir in new[] { "temp", "web" }) if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
