@@ -25,22 +25,30 @@ namespace ERP.Tests
                 return client.OnUi(state);
             }
 
-            [Fact]
+        [Fact]
         public void C11_CloseAndMinimiseHideToTrayAndExitStopsTheService()
         {
-            client.Ui(f => f.Close());
-            Assert.True(Until(f => !f.Visible));
-            Assert.True(client.Control<NotifyIcon>("notifyIcon1").Visible);
-            Assert.Contains("errcode", client.Get("?action=ChangeAccount&CID=" + ClientFixture.Unit));
-            MethodInfo trayDoubleClick = typeof(ClientTools.frmMain).GetMethod("notifyIcon1_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
-            client.Ui(f => trayDoubleClick.Invoke(f, new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) }));
-            Assert.True(Until(f => f.Visible));
-            client.Ui(f => f.WindowState = FormWindowState.Minimized);
-            Assert.True(Until(f => !f.Visible));
-            client.Form.BeginInvoke((Action)(() => client.Control<ToolStripMenuItem>("menuExit").PerformClick()));
+            try
+            {
+                client.Ui(f => f.Close());
+                Assert.True(Until(f => !f.Visible));
+                Assert.True(client.Control<NotifyIcon>("notifyIcon1").Visible);
+                Assert.Contains("errcode", client.Get("?action=ChangeAccount&CID=" + ClientFixture.Unit));
+                MethodInfo trayDoubleClick = typeof(ClientTools.frmMain).GetMethod("notifyIcon1_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                client.Ui(f => trayDoubleClick.Invoke(f, new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) }));
+                Assert.True(Until(f => f.Visible));
+                client.Ui(f => f.WindowState = FormWindowState.Minimized);
+                Assert.True(Until(f => !f.Visible));
+                client.Form.BeginInvoke((Action)(() => client.Control<ToolStripMenuItem>("menuExit").PerformClick()));
                 Assert.True(client.UiThread.Join(10000));
                 Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 8080));
+            }
+            finally
+            {
+                if (client.UiThread.IsAlive) client.Form.Invoke((Action)(() => Application.Exit()));
+                client.UiThread.Join(10000);
                 client.Start();
             }
+        }
     }
 }
