@@ -105,10 +105,7 @@ namespace ERPBaseLib
             {
                 decimal i;
                 decimal.TryParse(obj.ToString(), out i);
-                // Rounds to a whole number rather than trimming zeros: "12.50" gives "12", "13.5"
-                // gives "14" by round-to-even, and unparsable text gives "0". A value beyond the
-                // int range throws OverflowException.
-                return Convert.ToInt32(i).ToString();
+                return i.ToString("0.############################");
             }
             return "0";
         }

@@ -1159,7 +1159,7 @@ namespace ERPBaseLib
                     CustomerYSYFRpt t = (CustomerYSYFRpt)CusYSYFRptList[j];
                     if (t.CustomerID == mdt.Rows[i]["CustomerID"].ToString())
                     {
-                        t.jmMoney = double.Parse(mdt.Rows[i]["m"].ToString());
+                        t.cjMoney = double.Parse(mdt.Rows[i]["m"].ToString());
                         CusYSYFRptList[j] = t;
                         hasCustomer = true;
                         break;
@@ -1170,7 +1170,7 @@ namespace ERPBaseLib
                     CustomerYSYFRpt t = new CustomerYSYFRpt();
                     t.CustomerID = mdt.Rows[i]["CustomerID"].ToString();
                     t.CustomerName = mdt.Rows[i]["FullName"].ToString();
-                    t.jmMoney = double.Parse(mdt.Rows[i]["m"].ToString());
+                    t.cjMoney = double.Parse(mdt.Rows[i]["m"].ToString());
                     CusYSYFRptList.Add(t);
                 }
             }

@@ -2,8 +2,9 @@
  * Stand-in for the maker's DBManager helper and for SQL Server, neither of which can be had here.
  * Runs the library's T-SQL on SQLite (Mono.Data.Sqlite), translating only what the library uses:
  * ISNULL( to IFNULL(, "select top N" to "LIMIT N", getdate() and convert(varchar(n), x, 120) as
- * registered functions, quoted culture-format date literals and DateTime parameters to
- * 'yyyy-MM-dd HH:mm:ss' (also culture-format date text passed as a string parameter). The connection string is appSettings "ConnectionString".
+ * registered functions, a [dbo]. or dbo. schema prefix dropped, quoted culture-format date literals
+ * and DateTime parameters to 'yyyy-MM-dd HH:mm:ss' (also culture-format date text passed as a string
+ * parameter). The connection string is appSettings "ConnectionString".
  */
 using System;
 using System.Collections.Generic;
@@ -128,6 +129,7 @@ namespace DBManager
         public static string Translate(string sql)
         {
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bconvert\s*\(\s*varchar\s*\(\s*(\d+)\s*\)\s*,", "convert($1,", RegexOptions.IgnoreCase);
             Match top = Regex.Match(sql, @"^\s*select\s+top\s+(\d+)\s+", RegexOptions.IgnoreCase);
             if (top.Success) sql = "Select " + sql.Substring(top.Length) + " LIMIT " + top.Groups[1].Value;
@@ -141,12 +143,12 @@ namespace DBManager
             return d == null ? quoted : "'" + d + "'";
         }
 
+        //只转换DateTime.ToString()与短日期的格式,其他文本原样保存
         static string DateText(string text)
         {
-            if (!Regex.IsMatch(text, @"^\d{1,4}[/.\-]\d{1,2}[/.\-]\d{1,4}( .+)?$")) return null;
+            DateTimeFormatInfo f = CultureInfo.CurrentCulture.DateTimeFormat;
             DateTime d;
-            if (Regex.IsMatch(text, @"^\d{4}-\d{2}-\d{2}( \d{2}:\d{2}:\d{2})?$")) return null;
-            if (!DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out d)) return null;
+            if (!DateTime.TryParseExact(text, new[] { f.ShortDatePattern + " " + f.LongTimePattern, f.ShortDatePattern }, f, DateTimeStyles.None, out d)) return null;
             return d.ToString(DateFormat);
         }
 

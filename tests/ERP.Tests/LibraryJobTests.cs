@@ -115,8 +115,8 @@ namespace ERP.Tests
         [Fact]
         public void L9_CommonHelpers()
         {
-            Assert.Equal("32|2026|12|0|12|1|0|True|True|False", Call(a => CommonHelper.GetGuid.Length + "|" + CommonHelper.ToDateTime("2026-03-05").Value.Year + "|" + CommonHelper.ToInt32("12") + "|" + CommonHelper.GetInt("x") + "|" + CommonHelper.AmountFormat("12.40") + "|"
-                + CommonHelper.ExistsInTable("db_Company", "CID_CODE", "C01") + "|" + CommonHelper.ExistsInTable("[db_Company]", "CID_CODE", "C0'1") + "|" + CommonHelper.IsInBill("采购入库单") + "|" + CommonHelper.IsOutBill("销售出库单") + "|" + CommonHelper.IsInBill("销售出库单")));
+            Assert.Equal("32|2026|12|0|12.430|1|0|True|True|False", Call(a => CommonHelper.GetGuid.Length + "|" + CommonHelper.ToDateTime("2026-03-05").Value.Year + "|" + CommonHelper.ToInt32("12") + "|" + CommonHelper.GetInt("x") + "|" + CommonHelper.AmountFormat("12.40") + CommonHelper.AmountFormat("3.00") + CommonHelper.AmountFormat("x") + "|"
+                + CommonHelper.ExistsInTable("dbo.[db_Company]", "CID_CODE", "C01") + "|" + CommonHelper.ExistsInTable("[db_Company]", "CID_CODE", "C0'1") + "|" + CommonHelper.IsInBill("采购入库单") + "|" + CommonHelper.IsOutBill("销售出库单") + "|" + CommonHelper.IsInBill("销售出库单")));
         }
 
         [Fact]

@@ -22,9 +22,9 @@ namespace ERP.Tests
         [Fact]
         public void L11_Customers()
         {
-            Assert.Equal("东方饭店 DFFD 3 1|K02 2|0", Call(a =>
+            Assert.Equal("东方饭店 DFFD 3 1|3-4-5 22|0", Call(a =>
             {
-                Customer c = new Customer { Code = "K02", FullName = "东方饭店", Credit = 3 };
+                Customer c = new Customer { Code = "3-4-5", FullName = "东方饭店", Credit = 3 };
                 c.Save();
                 Customer b = new Customer(c.CustomerID);
                 string r = b.FullName + " " + b.Spell + " " + b.Credit + " " + b.Enabled;
@@ -32,7 +32,7 @@ namespace ERP.Tests
                 b.Save();
                 Customer m = new Customer();
                 m.GetModel(c.CustomerID);
-                r += "|" + m.Code + " " + new Customer().GetList("", "Enabled=1", "Code").Rows.Count;
+                r += "|" + m.Code + " " + new Customer().GetList("", "Enabled=1", "Code").Rows.Count + new Customer().GetList("", " and CID_Code='C01'", "").Rows.Count;
                 m.Delete();
                 return r + "|" + new Customer().GetList("CustomerID", "fullname='西湖宾馆'", "").Rows.Count;
             }));
@@ -127,9 +127,9 @@ namespace ERP.Tests
         public void L16_Products()
         {
             Rows(Stock);
-            Assert.Equal("液化气 YHQ 15kg 120 a.png b.png|颜色=红|钢瓶 GP 2|1|57 100", Call(a =>
+            Assert.Equal("液化气 YHQ 2.5.1 120 a.png b.png|颜色=红|钢瓶 GP 2|1|57 100", Call(a =>
             {
-                Product p = new Product { CID_Code = "C01", Code = "2", ProductName = "液化气", Model = "15kg", Unit = "瓶", xsPrice = 120 };
+                Product p = new Product { CID_Code = "C01", Code = "2", ProductName = "液化气", Model = "2.5.1", Unit = "瓶", xsPrice = 120 };
                 p.ProductImages = new System.Collections.Generic.List<Product.TProductImage> { new Product.TProductImage { Url = "a.png", Flag = 0 }, new Product.TProductImage { Url = "b.png", Flag = 1 } };
                 p.ExtFields = new System.Collections.Generic.List<Product.TExtField> { new Product.TExtField { FieldName = "颜色", FieldValue = "红" } };
                 p.AddProduct();
@@ -172,14 +172,15 @@ namespace ERP.Tests
         [Fact]
         public void L12_CustomerReports()
         {
-            Rows("INSERT INTO db_CustomerStockDay(CID_Code,CustomerID,CloseDate,ProductID,Model,Grade,Unit,Amount) VALUES('C01','cus1','2026-02-28 00:00:00','p1','15kg','','瓶',5)");
+            Rows("INSERT INTO db_CustomerStockDay(CID_Code,CustomerID,CloseDate,ProductID,Model,Grade,Unit,Amount) VALUES('C01','cus1','2026-02-28 00:00:00','p1','15kg','','瓶',5);" +
+                "INSERT INTO db_yskHexiao(BillName,CustomerID,hxType,hxMoney,ywDate,CID_Code) VALUES('应收款核销单','cus1','减免应收款',30,'2026-03-10 08:00:00','C01'),('应收款核销单','cus1','冲减',20,'2026-03-11 08:00:00','C01')");
             Call(a => BillHelper.Check("1", "bill1", false));
-            Assert.Equal("东方饭店 液化气 8|1|240 0|240 240", Call(a =>
+            Assert.Equal("东方饭店 液化气 8|1|240 0|240 30 20 190", Call(a =>
             {
                 Customer.CustomerStockRpt c = (Customer.CustomerStockRpt)Customer.GetDayStock(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01")[0];
                 Customer.CustomerYSYFRpt y = (Customer.CustomerYSYFRpt)Customer.GetYSMoney(2026, 3, "C01", "cus1")[0];
                 double[] m = Customer.GetMoney("cus1", "C01");
-                return c.CustomerName + " " + c.ProductName + " " + c.Amount + "|" + Customer.GetCustomerDayStockInCompany(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01").Count + "|" + m[0] + " " + m[1] + "|" + y.fsMoney + " " + y.qmMoney;
+                return c.CustomerName + " " + c.ProductName + " " + c.Amount + "|" + Customer.GetCustomerDayStockInCompany(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01").Count + "|" + m[0] + " " + m[1] + "|" + y.fsMoney + " " + y.jmMoney + " " + y.cjMoney + " " + y.qmMoney;
             }));
         }
 
