@@ -42,7 +42,7 @@ namespace GalriNex
             }
             //在Mono下没有盘符:d:\web即当前目录下的web
             if (Path.DirectorySeparatorChar == '/' && webRoot.Length > 2 && webRoot[1] == ':') webRoot = webRoot.Substring(3).Replace('\\', '/');
-            root = Path.GetFullPath(webRoot);
+            root = Path.GetFullPath(webRoot).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             Thread t = new Thread(Listen);
             t.IsBackground = true;
             t.Start();
@@ -62,7 +62,8 @@ namespace GalriNex
                 while (listener != null)
                 {
                     TcpClient client = listener.AcceptTcpClient();
-                    ThreadPool.QueueUserWorkItem(o => Handle(client));
+                    //调用方已断开时写入失败,只结束这个请求
+                    ThreadPool.QueueUserWorkItem(o => { try { Handle(client); } catch (IOException) { } });
                 }
             }
             catch (SocketException) { }
@@ -126,7 +127,9 @@ namespace GalriNex
             }
             catch (Exception ex)
             {
-                Exception inner = ex.InnerException ?? ex;
+                //Control.Invoke与MethodInfo.Invoke各包装一层
+                Exception inner = ex;
+                while (inner is TargetInvocationException && inner.InnerException != null) inner = inner.InnerException;
                 return "{\"errcode\":-1,\"msg\":\"" + HttpUtility.JavaScriptStringEncode(inner.Message) + "\"}";
             }
         }

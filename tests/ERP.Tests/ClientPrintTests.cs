@@ -1,8 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -31,11 +35,41 @@ namespace ERP.Tests
         {
             Directory.CreateDirectory("web");
             File.WriteAllText("web/page.html", "<p>erp</p>");
+            Directory.CreateDirectory("webx");
+            File.WriteAllText("webx/secret.txt", "secret");
+            using (TcpClient raw = new TcpClient("127.0.0.1", 8080))
+            {
+                byte[] request = Encoding.ASCII.GetBytes("GET /../webx/secret.txt HTTP/1.0\r\n\r\n");
+                raw.GetStream().Write(request, 0, request.Length);
+                Assert.Equal("HTTP/1.1 404 Not Found", new StreamReader(raw.GetStream()).ReadLine());
+            }
+            Assert.Equal("{\"errcode\":-1,\"msg\":\"Found empty contents\"}", client.Get("?action=PrintBarCode&code="));
             Assert.Equal("{\"errcode\":0,\"msg\":\"ok\"}", client.Get("?action=ChangeAccount&CID=C001"));
             DataGridView grid = client.Control<DataGridView>("dGrid");
             Assert.Equal("ChangeAccount", client.OnUi(f => grid.Rows[grid.Rows.Count - 1].Cells[1].Value));
             Assert.Equal("<p>erp</p>", client.Get("page.html"));
             Assert.Equal("404", client.Get("missing.html"));
+            Directory.Delete("webx", true);
+
+            //a caller that goes away: the test host lives through what ends GalriNex.exe, so it runs alone here
+            client.Form.Invoke((Action)(() => Application.Exit()));
+            client.UiThread.Join(10000);
+            File.WriteAllText("cid_code.txt", ClientFixture.Unit);
+            Process alone = Process.Start(new ProcessStartInfo("mono", "GalriNex.exe admin") { UseShellExecute = false });
+            try
+            {
+                //waits for the service, then goes away without a request
+                for (int i = 0; i < 100; i++) { try { using (new TcpClient("127.0.0.1", 8080)) break; } catch (SocketException) { Thread.Sleep(200); } }
+                Thread.Sleep(1000);
+                Assert.False(alone.HasExited);
+                Assert.Equal("<p>erp</p>", client.Get("page.html"));
+            }
+            finally
+            {
+                if (!alone.HasExited) alone.Kill();
+                foreach (string file in new[] { "cid_code.txt", "paper.ini", "setting.ini" }) File.Delete(file);
+                client.Start();
+            }
         }
 
         [Fact]
@@ -56,6 +90,7 @@ namespace ERP.Tests
         {
             string text = client.Pdf(() => client.Get("?action=PrintCash&billid=cash&billcode=SK001&sDate=2026-12-18&Stock=%E4%B8%80%E5%8F%B7%E4%BB%93%E5%BA%93"
                 + "&Info=deposit&mMoney=1234.50&Jsr=Wang&czy=admin&customername=ACME&km=cash&signName=Zhao,Qian&payType=bank"));
+            Assert.Contains("现金收款单", text);
             Assert.Contains("单号:SK001 日期:2026-12-18 科目:cash", text);
             Assert.Contains("交款单位:ACME 付款方式:bank 仓库:一号仓库", text);
             Assert.Contains("金额:1234.50 大写:壹仟贰佰叁拾肆元伍角", text);
