@@ -76,6 +76,13 @@ namespace ERP.Tests
             Assert.True(Form != null && OnUi(f => f.Visible), "the window did not open");
         }
 
+        /// <summary>Ends the client's Program.Main, as Application.Exit does, and waits for it.</summary>
+        public void Stop()
+        {
+            if (UiThread.IsAlive) Form.Invoke((Action)(() => Application.Exit()));
+            UiThread.Join(10000);
+        }
+
         public T OnUi<T>(Func<frmMain, T> f)
         {
             return (T)Form.Invoke(f, Form);
@@ -146,7 +153,7 @@ namespace ERP.Tests
         {
             cloud.Kill();
             Directory.Delete(Data, true);
-            if (UiThread.IsAlive) Form.Invoke((Action)(() => Application.Exit()));
+            Stop();
             foreach (string file in Files) File.Delete(Path.Combine(Folder, file));
             foreach (string dir in new[] { "temp", "web" }) if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }

@@ -52,8 +52,7 @@ namespace ERP.Tests
             Directory.Delete("webx", true);
 
             //a caller that goes away: the test host lives through what ends GalriNex.exe, so it runs alone here
-            client.Form.Invoke((Action)(() => Application.Exit()));
-            client.UiThread.Join(10000);
+            client.Stop();
             File.WriteAllText("cid_code.txt", ClientFixture.Unit);
             Process alone = Process.Start(new ProcessStartInfo("mono", "GalriNex.exe admin") { UseShellExecute = false });
             try

@@ -45,8 +45,7 @@ namespace ERP.Tests
             }
             finally
             {
-                if (client.UiThread.IsAlive) client.Form.Invoke((Action)(() => Application.Exit()));
-                client.UiThread.Join(10000);
+                client.Stop();
                 client.Start();
             }
         }
