@@ -479,7 +479,7 @@ namespace ERPBaseLib
             }
             if (CurrBill.Name == "拆卸单" || CurrBill.Name == "组装单")
             {
-                TempSql = "Select ISNULL(jzUserID,'') As jzUserID,ISNULL(SignStep,0) As SignStep,ywDate,jsUserID,BillName,StockID,ISNULL(InType,'') AS InType,IDKey,BillCode,a.ProductID As zProductID,a.Model As zModel,a.Unit as zUnit,a.Grade as zGrade,ISNULL(a.Amount,0) AS zAmount,b.ProductID,b.Model,b.Unit,b.Grade,ISNULL(b.Amount,0) AS Amount,ISNULL(RecoveryAmount,0) AS RecoveryAmount,ISNULL(b.Weight,0) AS Weight,ISNULL(b.Price,0) AS Price,ISNULL(mMoney,0) AS mMoney FROM "
+                TempSql = "Select ISNULL(jzUserID,'') As jzUserID,ISNULL(SignStep,0) As SignStep,ywDate,jsUserID,BillName,StockID,ISNULL(InType,'') AS InType,IDKey,BillCode,a.ProductID As zProductID,a.Model As zModel,a.Unit as zUnit,a.Grade as zGrade,ISNULL(a.Amount,0) AS zAmount,b.ProductID,b.Model,b.Unit,b.Grade,ISNULL(b.Amount,0) AS Amount,ISNULL(b.RecoveryAmount,0) AS RecoveryAmount,ISNULL(b.Weight,0) AS Weight,ISNULL(b.Price,0) AS Price,ISNULL(mMoney,0) AS mMoney FROM "
                 + CurrBill.HeadTableName + " a INNER JOIN " + CurrBill.ItemsTableName + " b ON a.IDKey=b.BillKey WHERE IDKey='" + EscapeSql(IDKey) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "'";
             }
             else if (CurrBill.Name == "调整单")

@@ -96,6 +96,12 @@ namespace ERP.Tests
             Assert.Equal(";|0|0", Rows("SELECT group_concat(jzUserID,';'),(SELECT count(*) FROM db_cw_ysMoneyList),(SELECT count(*) FROM db_szList) FROM db_Xiaoshou_Index"));
             Rows("UPDATE db_Xiaoshou_Index SET SortCode=4 WHERE IDKey='bill1'");
             Assert.Equal("5", Call(a => BillHelper.GetSortCode("db_Xiaoshou_Index", "C01", "AND BillName='销售出库单'").ToString()));
+            // 组装单: the header and its lines both carry the product columns.
+            File.WriteAllText(Dir + "/System/Config/C01/BILL27.txt", "{\"Name\":\"组装单\",\"HeadTableName\":\"db_Zhuzhuang_Index\",\"ItemsTableName\":\"db_Zhuzhuang\",\"VerifyUser\":\"\",\"CheckUser\":\"\"}");
+            Rows("INSERT INTO db_Zhuzhuang_Index(IDKey,BillName,ywDate,CID_Code,StockID,ProductID,Amount,RecoveryAmount) VALUES('zz-1','组装单','2026-03-07 09:00:00','C01','s1','p1',1,0);" +
+                "INSERT INTO db_Zhuzhuang(IDCode,BillKey,ProductID,Amount,RecoveryAmount) VALUES('z1','zz-1','p1',2,0)");
+            Assert.Equal("{errcode:0,msg:'记账成功'}", Call(a => BillHelper.Check("27", "zz-1", false)));
+            Assert.Equal("admin", Rows("SELECT jzUserID FROM db_Zhuzhuang_Index"));
         }
 
         [Fact]
