@@ -29,9 +29,9 @@ namespace ERPBaseLib
 
                 string s1 = sr.ReadLine();
                 if ((s1 == null)) break;
-                s1 = s1.Replace('\t', '\0');
-                s1 = s1.Replace('\r', '\0');
-                s1 = s1.Replace('\n', '\0');
+                s1 = s1.Replace("\t", "");
+                s1 = s1.Replace("\r", "");
+                s1 = s1.Replace("\n", "");
                 string st=s1.Replace('"', '\0');
                 int p = st.IndexOf("AllowUsers");
                 if (p > 0)//不是必填字段，且已经设置
@@ -42,7 +42,7 @@ namespace ERPBaseLib
                     if (p1 > 0) st = st.Substring(0, p1);
                     //判断权限
                 }
-                if (st.IndexOf("*") >= 0 || st.IndexOf(Auth.getUserName()) >= 0 || p<0)
+                if (st.IndexOf("*") >= 0 || Array.IndexOf(st.Split(new char[] { '\0', ',' }, StringSplitOptions.RemoveEmptyEntries), Auth.getUserName()) >= 0 || p<0)
                 {
                     s = s + s1;
                 }
@@ -72,9 +72,9 @@ namespace ERPBaseLib
 
                 string s1 = sr.ReadLine();
                 if ((s1 == null)) break;
-                s1 = s1.Replace('\t', '\0');
-                s1 = s1.Replace('\r', '\0');
-                s1 = s1.Replace('\n', '\0');
+                s1 = s1.Replace("\t", "");
+                s1 = s1.Replace("\r", "");
+                s1 = s1.Replace("\n", "");
 
                 s = s + s1;
             }

@@ -28,7 +28,7 @@ namespace ERPBaseLib
             try
             {
                 CurrBill = JsonHelper.parse<BillFormat>(BillFormatJson);
-                if (CurrBill.CheckUser.IndexOf(Auth.getUserName(), 0) < 0 && CurrBill.CheckUser.Trim() != "")
+                if (Array.IndexOf(CurrBill.CheckUser.Split(','), Auth.getUserName()) < 0 && CurrBill.CheckUser.Trim() != "")
                     return "{errcode:-1,msg:'无记账权限'}";
             }
             catch
@@ -331,7 +331,7 @@ namespace ERPBaseLib
             try
             {
                 CurrBill = JsonHelper.parse<BillFormat>(BillFormatJson);
-                if (CurrBill.CheckUser.IndexOf(Auth.getUserName(), 0) < 0 && CurrBill.CheckUser.Trim() != "")
+                if (Array.IndexOf(CurrBill.CheckUser.Split(','), Auth.getUserName()) < 0 && CurrBill.CheckUser.Trim() != "")
                     return "{errcode:-1,msg:'无记账权限'}";
             }
             catch
@@ -487,7 +487,7 @@ namespace ERPBaseLib
                 TempSql = "Select ISNULL(jzUserID,'') As jzUserID,ISNULL(SignStep,0) As SignStep,ywDate,jsUserID,BillName,StockID,ISNULL(InType,'') AS InType,IDKey,BillCode,ContractID,ProductID,Model,Unit,Grade,ISNULL(Amount,0) AS Amount,ISNULL(RecoveryAmount,0) AS RecoveryAmount,ISNULL(Weight,0) AS Weight,ISNULL(Price,0) AS Price,ISNULL(mMoney,0) AS mMoney FROM "
                 + CurrBill.HeadTableName + " a INNER JOIN " + CurrBill.ItemsTableName + " b ON a.IDKey=b.BillKey WHERE IDKey='" + EscapeSql(IDKey) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "'";
             }
-            else if (CurrBill.Name == "物品出租单" || CurrBill.Name == "物品租借单" || CurrBill.Name == "租借单")
+            else if (CurrBill.Name == "物品出租单" || CurrBill.Name == "物品租借单" || CurrBill.Name == "租借单" || CurrBill.Name == "租赁单" || CurrBill.Name == "物品租赁单")
             {
                 TempSql = "Select ISNULL(jzUserID,'') As jzUserID,ISNULL(SignStep,0) As SignStep,ywDate,jsUserID,CustomerID,PayType,BillName,StockID,ISNULL(InType,'') AS InType,IDKey,BillCode,ContractID,ISNULL(a.mMoney,0) As yjMoney,ProductID,Model,Unit,ISNULL(Grade,'') As Grade,ISNULL(Amount,0) AS Amount,ISNULL(Weight,0) AS Weight,ISNULL(BackAmount,0) AS RecoveryAmount,ISNULL(Price,0) AS Price,ISNULL(b.mMoney,0) AS mMoney FROM "
                 + CurrBill.HeadTableName + " a INNER JOIN " + CurrBill.ItemsTableName + " b ON a.IDKey=b.BillKey WHERE IDKey='" + EscapeSql(IDKey) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "'";

@@ -425,7 +425,7 @@ namespace ERPBaseLib
         strOrder = strOrder.ToLower();
         if (WhereSql != "")
         {
-            if (WhereSql.IndexOf("and") < 0) WhereSql = " and " + WhereSql;
+            if (!System.Text.RegularExpressions.Regex.IsMatch(WhereSql, @"^\s*and\b")) WhereSql = " and " + WhereSql;
         }
         if (strOrder != "")
         {
@@ -480,7 +480,8 @@ namespace ERPBaseLib
             {
                 //变量
                 bool hasGoods = false;
-                minCloseDate = DateTime.Parse(mdt.Rows[j]["CloseDate"].ToString());
+                //按日期倒序,第一行是最近一次结存,单据从这天起累计
+                if (j == 0) minCloseDate = DateTime.Parse(mdt.Rows[j]["CloseDate"].ToString());
                 //检测是否有这次记录，
                 for (int k = 0; k < cusRptList.Count; k++)
                 {
@@ -750,7 +751,8 @@ namespace ERPBaseLib
             {
                 //变量
                 bool hasGoods = false;
-                minCloseDate = DateTime.Parse(mdt.Rows[j]["CloseDate"].ToString());
+                //按日期倒序,第一行是最近一次结存,单据从这天起累计
+                if (j == 0) minCloseDate = DateTime.Parse(mdt.Rows[j]["CloseDate"].ToString());
                 //检测是否有这次记录，
                 for (int k = 0; k < cusRptList.Count; k++)
                 {
@@ -1183,6 +1185,14 @@ namespace ERPBaseLib
                 t.qmMoney = t.qcMoney - t.qcBackMoney
                     + t.fsMoney - t.skMoney - t.jmMoney - t.badMoney - t.cjMoney;
                 CusYSYFRptList[i] = t;
+            }
+            //指定客户时只返回该客户
+            if (customerid != "" && customerid != null)
+            {
+                for (int i = CusYSYFRptList.Count - 1; i >= 0; i--)
+                {
+                    if (((CustomerYSYFRpt)CusYSYFRptList[i]).CustomerID != customerid) CusYSYFRptList.RemoveAt(i);
+                }
             }
 
             return CusYSYFRptList;

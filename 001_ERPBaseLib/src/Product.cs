@@ -187,10 +187,12 @@ namespace ERPBaseLib
 
                 if (strImageCode.EndsWith(",")) strImageCode = strImageCode.Substring(0, strImageCode.Length - 1);
 
+                sql = "Delete FROM db_ProductImage WHERE ProductIDCode='" + SqlText(this.IDCode) + "'";
                 if (strImageCode.Length > 0)
                 {
-                    sql = "Delete FROM db_ProductImage WHERE IDCode NOT IN(" + strImageCode + ")";
+                    sql += " AND IDCode NOT IN(" + strImageCode + ")";
                 }
+                SQLServer.ExecSql(sql);
             }
 
             strImageCode = "";
@@ -219,11 +221,12 @@ namespace ERPBaseLib
 
                 if (strImageCode.EndsWith(",")) strImageCode = strImageCode.Substring(0, strImageCode.Length - 1);
 
+                sql = "Delete FROM db_ProductExtFields WHERE ProductIDCode='" + SqlText(this.IDCode) + "'";
                 if (strImageCode.Length > 0)
                 {
-                    sql = "Delete FROM db_ProductExtFields WHERE ProductIDCode='" + SqlText(this.IDCode) + "' AND IDCode NOT IN(" + strImageCode + ")";
-                    SQLServer.ExecSql(sql);
+                    sql += " AND IDCode NOT IN(" + strImageCode + ")";
                 }
+                SQLServer.ExecSql(sql);
             }
 
 
@@ -347,7 +350,7 @@ namespace ERPBaseLib
 
             if (WhereSql != "")
             {
-                if (WhereSql.IndexOf("and") < 0) WhereSql = " and " + WhereSql;
+                if (!System.Text.RegularExpressions.Regex.IsMatch(WhereSql, @"^\s*and\b")) WhereSql = " and " + WhereSql;
             }
             if (strOrder != "")
             {
@@ -382,10 +385,10 @@ namespace ERPBaseLib
 
             //次月及以后的每个月 采购、销售出库 ，单据行 
             string sqlOther = "";
-            sqlOther = "Select ISNULL(SUM(Amount),0) As Amount,ISNULL(SUM(CostMoney),0) As CostMoney FROM db_LSZB_STOCK WHERE StockID='" + SqlText(StockID) + "' AND ProductID='" + SqlText(ProductID) + "' AND Model='" + SqlText(Model) + "' AND Unit='" + SqlText(Unit) + "' AND ywDate>='" + dtStart + "' AND Grade='" + SqlText(Grade) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "' AND BillName IN('采购入库单','产成品入库单','销售退货单','售后入库单','售后原返单','售后服务单','盘盈单','调整单','入库单','调入单','拆卸入库单','退料单')";
+            sqlOther = "Select ISNULL(SUM(Amount),0) As Amount,ISNULL(SUM(CostMoney),0) As CostMoney FROM db_LSZB_STOCK WHERE StockID='" + SqlText(StockID) + "' AND ProductID='" + SqlText(ProductID) + "' AND Model='" + SqlText(Model) + "' AND Unit='" + SqlText(Unit) + "' AND ywDate>='" + dtStart.ToString("yyyy-MM-dd HH:mm:ss") + "' AND Grade='" + SqlText(Grade) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "' AND BillName IN('采购入库单','产成品入库单','销售退货单','售后入库单','售后原返单','售后服务单','盘盈单','调整单','入库单','调入单','拆卸入库单','退料单')";
             DataTable dtOther = SQLServer.Query(sqlOther);
 
-            sqlOther = "Select ISNULL(SUM(Amount),0) As Amount,ISNULL(SUM(CostMoney),0) As CostMoney FROM db_LSZB_STOCK WHERE StockID='" + SqlText(StockID) + "' AND ProductID='" + SqlText(ProductID) + "' AND Model='" + SqlText(Model) + "' AND Unit='" + SqlText(Unit) + "' AND ywDate>='" + dtStart + "' AND Grade='" + SqlText(Grade) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "' AND BillName IN('采购退货单','销售出库单','报废单','售后出库单','盘亏单','出库单','调出单','拆卸出库单','领料单')";
+            sqlOther = "Select ISNULL(SUM(Amount),0) As Amount,ISNULL(SUM(CostMoney),0) As CostMoney FROM db_LSZB_STOCK WHERE StockID='" + SqlText(StockID) + "' AND ProductID='" + SqlText(ProductID) + "' AND Model='" + SqlText(Model) + "' AND Unit='" + SqlText(Unit) + "' AND ywDate>='" + dtStart.ToString("yyyy-MM-dd HH:mm:ss") + "' AND Grade='" + SqlText(Grade) + "' AND CID_Code='" + Auth.getActiveCID_CODE() + "' AND BillName IN('采购退货单','销售出库单','报废单','售后出库单','盘亏单','出库单','调出单','拆卸出库单','领料单')";
             DataTable dtOtherOut = SQLServer.Query(sqlOther);
 
             //初期余额
@@ -418,7 +421,7 @@ namespace ERPBaseLib
 
             try
             {
-                CostPrice = Math.Round((in_Money - out_Money) / (in_Amount - out_Amount), 2);
+                CostPrice = Math.Round((qc_Money + in_Money - out_Money) / (qc_Amount + in_Amount - out_Amount), 2);
             }
             catch
             {

@@ -147,7 +147,7 @@ namespace ERPBaseLib
             if (IsInsert)
             {
                 sql = "Insert into db_ProductCategory(IDCode,CID_Code,ParentId,Code,Name,Enabled,SortCode,ModifyDate,ModifyUserId)";
-                sql += " VALUES('" + SqlText(this.IDCode) + "','" + Auth.getActiveCID_CODE() + "','" + SqlText(this.ParentId) + "','" + SqlText(this.Code) + "','" + SqlText(this.Name) + "'," + this.Enabled + "," + this.SortCode + ",'" + this.ModifyDate + "','" + SqlText(this.ModifyUserId) + "')";
+                sql += " VALUES('" + SqlText(this.IDCode) + "','" + Auth.getActiveCID_CODE() + "','" + SqlText(this.ParentId) + "','" + SqlText(this.Code) + "','" + SqlText(this.Name) + "'," + this.Enabled + "," + this.SortCode + "," + (this.ModifyDate.HasValue ? "'" + this.ModifyDate.Value.ToString("yyyy-MM-dd HH:mm:ss") + "'" : "getdate()") + ",'" + SqlText(this.ModifyUserId) + "')";
             }
             else
             {
@@ -207,7 +207,7 @@ namespace ERPBaseLib
             strOrder = strOrder.ToLower();
             if (WhereSql != "")
             {
-                if (WhereSql.IndexOf("and") < 0) WhereSql = " and " + WhereSql;
+                if (!System.Text.RegularExpressions.Regex.IsMatch(WhereSql, @"^\s*and\b")) WhereSql = " and " + WhereSql;
             }
             if (strOrder != "")
             {

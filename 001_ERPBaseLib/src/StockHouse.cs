@@ -4,6 +4,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
+using System.Data.SqlClient;
 using System.Collections;
 using DBManager;
 
@@ -231,6 +232,8 @@ namespace ERPBaseLib
             if (SortCode == null) SortCode = 0;
             if(Enabled == null)  Enabled = 1;
             if (LessZero == null) LessZero = 0;
+            if (inMobile == null) inMobile = 0;
+            if (AutoCheck == null) AutoCheck = 0;
             
             if (isInsert)
             {
@@ -282,7 +285,7 @@ namespace ERPBaseLib
             strOrder = strOrder.ToLower();
             if (WhereSql != "")
             {
-                if (WhereSql.IndexOf("and") < 0) WhereSql = " and " + WhereSql;
+                if (!System.Text.RegularExpressions.Regex.IsMatch(WhereSql, @"^\s*and\b")) WhereSql = " and " + WhereSql;
             }
             if (strOrder != "")
             {
@@ -1218,14 +1221,16 @@ namespace ERPBaseLib
             sql = "Select a.ProductID,c.ProductName,a.Model,a.Grade,a.Unit,SUM(a.Amount) As Amount,SUM(a.RecoveryAmount) As RecoveryAmount FROM db_DayRpt a INNER JOIN db_Product c ON a.ProductID=c.IDCode INNER JOIN db_DayRpt_Index b on a.BillKey=b.IDKey ";
             sql += " WHERE b.ywDate Between '" + d1.ToString("yyyy-MM-dd 00:00:00") + "' AND '" + d2.ToString("yyyy-MM-dd 23:59:59") + "' ";
             if (StockID != "") sql = sql +" AND b.StockID='" + SqlText(StockID) + "'";
+            sql += " AND b.CID_Code=@CID_Code";
             sql+=" GROUP BY a.ProductID,c.ProductName,a.Model,a.Grade,a.Unit";
-            DataTable myTable = SQLServer.Query(sql);
+            DataTable myTable = SQLServer.Query(sql, new SqlParameter[] { new SqlParameter("@CID_Code", Auth.getActiveCID_CODE()) });
             for (int i = 0; i < myTable.Rows.Count; i++)
             {
                 TRowsData td = new TRowsData();
                 td.ProductID =myTable.Rows[i]["ProductID"].ToString();
                 td.ProductName =myTable.Rows[i]["ProductName"].ToString();
                 td.Model = myTable.Rows[i]["Model"].ToString();
+                td.Grade = myTable.Rows[i]["Grade"].ToString();
                 td.Unit = myTable.Rows[i]["Unit"].ToString();
                 td.jc_Amount = decimal.Parse(myTable.Rows[i]["Amount"].ToString());
                 td.jc_EmptyAmount = decimal.Parse(myTable.Rows[i]["RecoveryAmount"].ToString());

@@ -34,10 +34,11 @@ namespace ERPBaseLib
             DateTime date2 = DateTime.Parse(iYear.ToString() + "-12-31 23:59:59");
             List<SqlParameter> param = new List<SqlParameter>();
 
-            // The date bounds are inlined as text from DateTime.ToString(), so their format
-            // follows the current culture, while the other filters are parameters. Style 120 cut
+            // The date bounds are parameters like the other filters. Style 120 cut
             // to seven characters groups rows by 'yyyy-MM'.
-            strSQL = "Select convert(varchar(7),a.ywDate,120) As t_Month,ISNULL(SUM(b.Amount),0) AS Amount FROM db_Xiaoshou_Index a INNER JOIN db_Xiaoshou b ON a.IDKey=b.BillKey WHERE a.ywDate Between '" + date1.ToString() + "' AND '" + date2.ToString() + "' ";
+            strSQL = "Select convert(varchar(7),a.ywDate,120) As t_Month,ISNULL(SUM(b.Amount),0) AS Amount FROM db_Xiaoshou_Index a INNER JOIN db_Xiaoshou b ON a.IDKey=b.BillKey WHERE a.ywDate Between @date1 AND @date2 ";
+            param.Add(new SqlParameter("@date1", date1));
+            param.Add(new SqlParameter("@date2", date2));
             // A null ProductID is not equal to "", so it still adds the product filter and binds
             // empty strings for all three columns.
             if (ProductID != "")
@@ -130,7 +131,9 @@ namespace ERPBaseLib
             List<SqlParameter> param = new List<SqlParameter>();
 
             // Style 120 cut to ten characters groups rows by day as 'yyyy-MM-dd'.
-            strSQL = "Select convert(varchar(10),a.ywDate,120) As t_Day,ISNULL(SUM(b.Amount),0) AS Amount FROM db_Xiaoshou_Index a INNER JOIN db_Xiaoshou b ON a.IDKey=b.BillKey WHERE a.ywDate Between '" + date1.ToString() + "' AND '" + date2.ToString() + "' ";
+            strSQL = "Select convert(varchar(10),a.ywDate,120) As t_Day,ISNULL(SUM(b.Amount),0) AS Amount FROM db_Xiaoshou_Index a INNER JOIN db_Xiaoshou b ON a.IDKey=b.BillKey WHERE a.ywDate Between @date1 AND @date2 ";
+            param.Add(new SqlParameter("@date1", date1));
+            param.Add(new SqlParameter("@date2", date2));
             if (ProductID != "")
             {
                 strSQL += " AND b.ProductID=@ProductID AND b.Model=@Model AND b.Unit=@Unit ";

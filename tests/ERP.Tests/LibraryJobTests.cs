@@ -79,6 +79,10 @@ namespace ERP.Tests
             Assert.Equal("销售出库单 db_Xiaoshou_Index 2 2", Call(read));
             Login("boss");
             Assert.Equal("销售出库单 db_Xiaoshou_Index 3 2", Call(read));
+            // A name inside an allowed name is not that user; the file's tabs are dropped, not kept as NULs.
+            Login("bos");
+            Assert.Equal("销售出库单 db_Xiaoshou_Index 2 2", Call(read));
+            Assert.Equal("False", Call(a => BillFunction.GetBillFormatData("1").Contains("\0").ToString()));
             Assert.Equal("True", Call(a => BillFunction.GetString(HttpRuntime.AppDomainAppPath + "System/Config/C01/BILL1.txt").Contains("\"AllowUsers\":\"boss\"").ToString()));
         }
 
@@ -102,6 +106,12 @@ namespace ERP.Tests
                 "INSERT INTO db_Zhuzhuang(IDCode,BillKey,ProductID,Amount,RecoveryAmount) VALUES('z1','zz-1','p1',2,0)");
             Assert.Equal("{errcode:0,msg:'记账成功'}", Call(a => BillHelper.Check("27", "zz-1", false)));
             Assert.Equal("admin", Rows("SELECT jzUserID FROM db_Zhuzhuang_Index"));
+            // 租赁单 reads its deposit (the header's mMoney) like the other lease bills.
+            File.WriteAllText(Dir + "/System/Config/C01/BILL30.txt", "{\"Name\":\"租赁单\",\"HeadTableName\":\"db_Chuku_Index\",\"ItemsTableName\":\"db_Chuku\",\"VerifyUser\":\"\",\"CheckUser\":\"\"}");
+            Rows("ALTER TABLE db_Chuku_Index ADD mMoney decimal(18,4);INSERT INTO db_Chuku_Index(IDKey,BillName,ywDate,CID_Code,CustomerID,StockID,PayType,mMoney) VALUES('zl1','租赁单','2026-03-08 10:00:00','C01','cus1','s1','1001',300);" +
+                "INSERT INTO db_Chuku(IDCode,BillKey,ProductID,Amount) VALUES('zl-l1','zl1','p1',1)");
+            Assert.Equal("{errcode:0,msg:'记账成功'}", Call(a => BillHelper.Check("30", "zl1", false)));
+            Assert.Equal("2241|300|zl1", Rows("SELECT kmCode,mMoney,SRC_IDKey FROM db_cw_yfMoneyList"));
         }
 
         [Fact]
@@ -139,6 +149,8 @@ namespace ERP.Tests
         {
             Login("clerk");
             Assert.Equal("{errcode:-1,msg:'无记账权限'}", Call(a => BillHelper.Check("1", "bill1", false)));
+            Login("bos");
+            Assert.Equal("{errcode:-1,msg:'无记账权限'}|{errcode:-1,msg:'无记账权限'}", Call(a => BillHelper.Check("1", "bill1", false) + "|" + BillHelper.UnCheck("1", "bill1")));
             Login("boss");
             Assert.Equal("{errcode:-1,msg:'单据配置错误'}|{errcode:-1,msg:'无效的单据'}|{errcode:0,msg:'记账成功'}|{errcode:-1,msg:'单据已记过帐了,请勿重复操作'}",
                 Call(a => BillHelper.Check("9", "bill1", false) + "|" + BillHelper.Check("1", "nobill", false) + "|" + BillHelper.Check("1", "bill1", false) + "|" + BillHelper.Check("1", "bill1", false)));

@@ -22,7 +22,7 @@ namespace ERP.Tests
         [Fact]
         public void L11_Customers()
         {
-            Assert.Equal("东方饭店 DFFD 3 1|3-4-5 22|0", Call(a =>
+            Assert.Equal("东方饭店 DFFD 3 1|3-4-5 22 1|0", Call(a =>
             {
                 Customer c = new Customer { Code = "3-4-5", FullName = "东方饭店", Credit = 3 };
                 c.Save();
@@ -32,7 +32,7 @@ namespace ERP.Tests
                 b.Save();
                 Customer m = new Customer();
                 m.GetModel(c.CustomerID);
-                r += "|" + m.Code + " " + new Customer().GetList("", "Enabled=1", "Code").Rows.Count + new Customer().GetList("", " and CID_Code='C01'", "").Rows.Count;
+                r += "|" + m.Code + " " + new Customer().GetList("", "Enabled=1", "Code").Rows.Count + new Customer().GetList("", " and CID_Code='C01'", "").Rows.Count + " " + new Customer().GetList("", "Code='3-4-5' or FullName='band'", "").Rows.Count;
                 m.Delete();
                 return r + "|" + new Customer().GetList("CustomerID", "fullname='西湖宾馆'", "").Rows.Count;
             }));
@@ -62,7 +62,7 @@ namespace ERP.Tests
         [Fact]
         public void L14_Employees()
         {
-            Assert.Equal("张三 ZS 30 1990-05-01|李四 LS 1|0", Call(a =>
+            Assert.Equal("张三 ZS 30 1990-05-01|李四 LS 1 1|0", Call(a =>
             {
                 Employee e = new Employee { CID_Code = "C01", Code = "E1", RealName = "张三", Age = 30, Birthday = new DateTime(1990, 5, 1) };
                 e.Save();
@@ -72,7 +72,9 @@ namespace ERP.Tests
                 b.Save();
                 Employee m = new Employee();
                 m.GetModel(e.EmployeeId);
-                r += "|" + m.RealName + " " + m.Spell + " " + new Employee().GetList("", "", "").Rows.Count;
+                r += "|" + m.RealName + " " + m.Spell + " " + new Employee().GetList("", "", "").Rows.Count + " " + new Employee().GetList("", "Code='E1' or Alias='band'", "").Rows.Count;
+                string dates = DBManager.SQLServer.Query("SELECT quote(Birthday)||quote(TitleDate) FROM BPMS_Employee").Rows[0][0].ToString();
+                if (dates != "'1990-05-01 00:00:00'NULL") return dates;
                 m.Delete();
                 return r + "|" + new Employee().GetList("", "", "").Rows.Count;
             }));
@@ -100,17 +102,17 @@ namespace ERP.Tests
         [Fact]
         public void L17_ProductCategories()
         {
-            Assert.Equal("液化气 1|钢瓶 2|-1|0 1", Call(a =>
+            Assert.Equal("液化气 1 20|钢瓶 2 1|-1|0 1", Call(a =>
             {
                 ProductCategory c = new ProductCategory { Code = "01", Name = "液化气" };
                 c.Save();
                 ProductCategory b = new ProductCategory(c.IDCode);
-                string r = b.Name + " " + b.Enabled;
+                string r = b.Name + " " + b.Enabled + " " + b.ModifyDate.Value.ToString("yyyy").Substring(0, 2);
                 ProductCategory d = new ProductCategory { Code = "0101", Name = "钢瓶", ParentId = c.IDCode };
                 d.Save();
                 ProductCategory m = new ProductCategory();
                 m.GetModel(d.IDCode);
-                r += "|" + m.Name + " " + new ProductCategory().GetList("", "", "").Rows.Count + "|" + c.Delete();
+                r += "|" + m.Name + " " + new ProductCategory().GetList("", "", "").Rows.Count + " " + new ProductCategory().GetList("", "Name='钢瓶' or Code='band'", "").Rows.Count + "|" + c.Delete();
                 return r + "|" + m.Delete() + " " + new ProductCategory().GetList("", "", "").Rows.Count;
             }));
         }
@@ -126,20 +128,24 @@ namespace ERP.Tests
         [Fact]
         public void L16_Products()
         {
-            Rows(Stock);
-            Assert.Equal("液化气 YHQ 2.5.1 120 a.png b.png|颜色=红|钢瓶 GP 2|1|57 100", Call(a =>
+            Rows(Stock + "UPDATE db_StockMonthRpt SET qc_Money=3860");
+            Assert.Equal("液化气 YHQ 2.5.1 120 a.png b.png|颜色=红|钢瓶 GP 3 a.png 0 c.png|2|57 80", Call(a =>
             {
                 Product p = new Product { CID_Code = "C01", Code = "2", ProductName = "液化气", Model = "2.5.1", Unit = "瓶", xsPrice = 120 };
                 p.ProductImages = new System.Collections.Generic.List<Product.TProductImage> { new Product.TProductImage { Url = "a.png", Flag = 0 }, new Product.TProductImage { Url = "b.png", Flag = 1 } };
                 p.ExtFields = new System.Collections.Generic.List<Product.TExtField> { new Product.TExtField { FieldName = "颜色", FieldValue = "红" } };
                 p.AddProduct();
+                Product q = new Product { CID_Code = "C01", Code = "3", ProductName = "阀门", ProductImages = new System.Collections.Generic.List<Product.TProductImage> { new Product.TProductImage { Url = "c.png" } } };
+                q.AddProduct();
                 Product b = new Product(p.IDCode);
                 string r = b.ProductName + " " + b.Pinying + " " + b.Model + " " + b.xsPrice.ToString("0") + " " + string.Join(" ", b.ProductImages.Select(i => i.Url)) + "|" + b.ExtFields[0].FieldName + "=" + b.ExtFields[0].FieldValue;
                 b.ProductName = "钢瓶";
+                b.ProductImages.RemoveAt(1);
+                b.ExtFields.Clear();
                 b.AddProduct();
                 Product m = new Product();
                 m.GetModel(p.IDCode);
-                r += "|" + m.ProductName + " " + m.Pinying + " " + new Product().GetList("", "", "").Rows.Count;
+                r += "|" + m.ProductName + " " + m.Pinying + " " + new Product().GetList("", "", "").Rows.Count + " " + string.Join(" ", m.ProductImages.Select(i => i.Url)) + " " + m.ExtFields.Count + " " + new Product(q.IDCode).ProductImages[0].Url;
                 m.Delete();
                 decimal cost;
                 return r + "|" + new Product().GetList("", "", "").Rows.Count + "|" + new Product().GetStockAmount("s1", "p1", "15kg", "瓶", "", out cost) + " " + cost.ToString("0");
@@ -150,13 +156,14 @@ namespace ERP.Tests
         public void L18_StockHouses()
         {
             Rows(Stock + "INSERT INTO db_Stock(IDCode,CID_Code,Code,StockName,Enabled,uList) VALUES('s1','C01','01','一号库',1,'admin,boss');" +
-                "INSERT INTO db_DayRpt_Index(IDKey,ywDate,StockID) VALUES('d1','2026-03-02 08:00:00','s1');INSERT INTO db_DayRpt(BillKey,ProductID,Model,Grade,Unit,Amount,RecoveryAmount) VALUES('d1','p1','15kg','','瓶',6,5)");
-            Assert.Equal("二号库 1 0|1|-1|0 2|50 10 3 57|6 5|20", Call(a =>
+                "INSERT INTO db_DayRpt_Index(IDKey,ywDate,StockID,CID_Code) VALUES('d1','2026-03-02 08:00:00','s1','C01'),('d2','2026-03-02 08:00:00','s1','C02');" +
+                "INSERT INTO db_DayRpt(BillKey,ProductID,Model,Grade,Unit,Amount,RecoveryAmount) VALUES('d1','p1','15kg','A','瓶',6,5),('d1','p1','15kg','B','瓶',2,0),('d2','p1','15kg','A','瓶',100,0)");
+            Assert.Equal("二号库 1 0 1|1|-1|0 2|50 10 3 57|6 5 A 2|20", Call(a =>
             {
-                StockHouse h = new StockHouse { Code = "02", StockName = "二号库", Enabled = 1, uList = "boss", inMobile = 0, AutoCheck = 0 };
+                StockHouse h = new StockHouse { Code = "02", StockName = "二号库", Enabled = 1, uList = "boss" };
                 h.Save();
                 StockHouse b = new StockHouse(h.IDCode);
-                string r = b.StockName + " " + b.Enabled + " " + b.LessZero;
+                string r = b.StockName + " " + b.Enabled + " " + b.LessZero + " " + new StockHouse().GetList("", "Code='02' or StockName='band'", "").Rows.Count;
                 StockHouse c = new StockHouse { Code = "0201", StockName = "货架", ParentId = h.IDCode, inMobile = 1, AutoCheck = 1 };
                 c.Save();
                 StockHouse m = new StockHouse();
@@ -165,22 +172,24 @@ namespace ERP.Tests
                 r += "|" + m.Delete() + " " + new StockHouse().GetList("", "", "").Rows.Count;
                 StockHouse.TRowsData t = (StockHouse.TRowsData)StockHouse.GetStock(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "s1")[0];
                 StockHouse.TRowsData d = (StockHouse.TRowsData)StockHouse.GetRptDayAmount(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "s1")[0];
-                return r + "|" + t.qc_Amount + " " + t.cg_Amount + " " + t.xs_Amount + " " + t.jc_Amount + "|" + d.jc_Amount + " " + d.jc_EmptyAmount + "|" + StockHouse.getUserStockList("C01", "boss").Rows.Count + StockHouse.getUserStockList("C01", "clerk").Rows.Count;
+                return r + "|" + t.qc_Amount + " " + t.cg_Amount + " " + t.xs_Amount + " " + t.jc_Amount + "|" + d.jc_Amount + " " + d.jc_EmptyAmount + " " + d.Grade + " " + StockHouse.GetRptDayAmount(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "").Count + "|" + StockHouse.getUserStockList("C01", "boss").Rows.Count + StockHouse.getUserStockList("C01", "clerk").Rows.Count;
             }));
         }
 
         [Fact]
         public void L12_CustomerReports()
         {
-            Rows("INSERT INTO db_CustomerStockDay(CID_Code,CustomerID,CloseDate,ProductID,Model,Grade,Unit,Amount) VALUES('C01','cus1','2026-02-28 00:00:00','p1','15kg','','瓶',5);" +
+            Rows("INSERT INTO db_CustomerStockDay(CID_Code,CustomerID,CloseDate,ProductID,Model,Grade,Unit,Amount) VALUES('C01','cus1','2026-02-28 00:00:00','p1','15kg','','瓶',5),('C01','cus1','2026-01-31 00:00:00','p1','15kg','','瓶',3);" +
+                "INSERT INTO db_Caigou_Index(IDKey,BillName,ywDate,CID_Code,CustomerID) VALUES('c1','采购入库单','2026-02-10 08:00:00','C01','cus1');INSERT INTO db_Caigou(BillKey,ProductID,Model,Unit,Grade,Amount) VALUES('c1','p1','15kg','瓶','',4);" +
+                "INSERT INTO db_cw_ysMoneyList(CID_Code,CustomerID,kmCode,mMoney,ywDate) VALUES('C01','cus2','1122',70,'2026-03-03 08:00:00');" +
                 "INSERT INTO db_yskHexiao(BillName,CustomerID,hxType,hxMoney,ywDate,CID_Code) VALUES('应收款核销单','cus1','减免应收款',30,'2026-03-10 08:00:00','C01'),('应收款核销单','cus1','冲减',20,'2026-03-11 08:00:00','C01')");
             Call(a => BillHelper.Check("1", "bill1", false));
-            Assert.Equal("东方饭店 液化气 8|1|240 0|240 30 20 190", Call(a =>
+            Assert.Equal("东方饭店 液化气 8|1|240 0|240 30 20 190 1", Call(a =>
             {
                 Customer.CustomerStockRpt c = (Customer.CustomerStockRpt)Customer.GetDayStock(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01")[0];
                 Customer.CustomerYSYFRpt y = (Customer.CustomerYSYFRpt)Customer.GetYSMoney(2026, 3, "C01", "cus1")[0];
                 double[] m = Customer.GetMoney("cus1", "C01");
-                return c.CustomerName + " " + c.ProductName + " " + c.Amount + "|" + Customer.GetCustomerDayStockInCompany(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01").Count + "|" + m[0] + " " + m[1] + "|" + y.fsMoney + " " + y.jmMoney + " " + y.cjMoney + " " + y.qmMoney;
+                return c.CustomerName + " " + c.ProductName + " " + c.Amount + "|" + Customer.GetCustomerDayStockInCompany(new DateTime(2026, 3, 31), "cus1", "", "", "", "", "", "C01").Count + "|" + m[0] + " " + m[1] + "|" + y.fsMoney + " " + y.jmMoney + " " + y.cjMoney + " " + y.qmMoney + " " + Customer.GetYSMoney(2026, 3, "C01", "cus1").Count;
             }));
         }
 
