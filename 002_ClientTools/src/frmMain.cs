@@ -230,7 +230,7 @@ namespace ClientTools
 
         public void AddLog(string ipAddress, string EventName, string Info)
         {
-            string content = ipAddress + "@" + EventName + "@" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "@" + Info;
+            string content = ipAddress + "@" + EventName + "@" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "@" + Info;
             string[] s1 = content.Split('@');
             dGrid.Rows.Add(s1);
         }
@@ -278,11 +278,26 @@ namespace ClientTools
         {
             HttpWebRequest Req = (HttpWebRequest)System.Net.WebRequest.Create(url);
             Req.Method = "GET";
-            HttpWebResponse myResp = (HttpWebResponse)Req.GetResponse();
-            StreamReader sr = new StreamReader(myResp.GetResponseStream(), System.Text.Encoding.UTF8);
-            string strResult = sr.ReadToEnd();
-            sr.Close();
-            return strResult;
+            using (HttpWebResponse myResp = (HttpWebResponse)Req.GetResponse())
+            {
+                StreamReader sr = new StreamReader(myResp.GetResponseStream(), System.Text.Encoding.UTF8);
+                string strResult = sr.ReadToEnd();
+                sr.Close();
+                return strResult;
+            }
+        }
+
+        /// <summary>
+        /// 下载网络图片,读完即关闭响应,免得占住到服务器的连接
+        /// </summary>
+        private Image GetWebImage(WebRequest wrequest)
+        {
+            using (WebResponse wresponse = wrequest.GetResponse())
+            {
+                MemoryStream stream = new MemoryStream();
+                wresponse.GetResponseStream().CopyTo(stream);
+                return Image.FromStream(stream);
+            }
         }
         /// <summary>
         /// 打印单据
@@ -356,6 +371,7 @@ namespace ClientTools
                     int bottom = pd.DefaultPageSettings.Margins.Bottom;
                     pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                     pd.PrintPage += new PrintPageEventHandler(this.OnPrintBillFromNetwork);
+                    pd.BeginPrint += new PrintEventHandler(this.OnBeginPrintBill);
                     CurrRowIndex = 0;
                     CurrPage = 0;
                     double intW = 22;
@@ -467,6 +483,7 @@ namespace ClientTools
 
                 pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                 pd.PrintPage += new PrintPageEventHandler(this.OnPrintBillFromNetwork);
+                pd.BeginPrint += new PrintEventHandler(this.OnBeginPrintBill);
 
                 CurrRowIndex = 0;
                 CurrPage = 0;
@@ -550,6 +567,7 @@ namespace ClientTools
                 int bottom = pd.DefaultPageSettings.Margins.Bottom;
                 pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                 pd.PrintPage += new PrintPageEventHandler(this.OnPrintBillFromNetwork);
+                pd.BeginPrint += new PrintEventHandler(this.OnBeginPrintBill);
 
                 CurrRowIndex = 0;
                 CurrPage = 0;
@@ -703,6 +721,13 @@ namespace ClientTools
         }
 
         //网络方式加截单据打印
+        private void OnBeginPrintBill(object sender, PrintEventArgs e)
+        {
+            //每次打印(含预览后从预览窗口打印)都从第一行、第一页开始
+            CurrRowIndex = 0;
+            CurrPage = 0;
+        }
+
         private void OnPrintBillFromNetwork(object sender, PrintPageEventArgs e)
         {
             UEPrint vBillStruct = this.getBillStruct(this.CurrBillID);
@@ -745,9 +770,7 @@ namespace ClientTools
                         if (imgUrl == "qrcode")
                         {
                             WebRequest wrequest = System.Net.WebRequest.Create("http://www.erpcloud.example/userdata/qrcode/" + CID_Code + "/" + CurrBillKey + ".jpg");
-                            WebResponse wresponse = wrequest.GetResponse();
-                            Stream stream = wresponse.GetResponseStream();
-                            img = Image.FromStream(stream);
+                            img = GetWebImage(wrequest);
                         }
                         if (imgUrl == "barcode")
                         {
@@ -757,9 +780,7 @@ namespace ClientTools
                                 if (barUrl != "")
                                 {
                                     WebRequest wrequest = System.Net.WebRequest.Create(barUrl);
-                                    WebResponse wresponse = wrequest.GetResponse();
-                                    Stream stream = wresponse.GetResponseStream();
-                                    img = Image.FromStream(stream);
+                                    img = GetWebImage(wrequest);
                                 }
                             }
                             catch
@@ -791,9 +812,7 @@ namespace ClientTools
                         else if (imgUrl.StartsWith("http://"))
                         {
                             WebRequest wrequest = System.Net.WebRequest.Create(imgUrl);
-                            WebResponse wresponse = wrequest.GetResponse();
-                            Stream stream = wresponse.GetResponseStream();
-                            img = Image.FromStream(stream);
+                            img = GetWebImage(wrequest);
                         }
                         else if (System.IO.File.Exists(imgUrl))
                         {
@@ -991,18 +1010,14 @@ namespace ClientTools
                             if (imgUrl == "qrcode")
                             {
                                 WebRequest wrequest = System.Net.WebRequest.Create("http://www.erpcloud.example/userdata/qrcode/" + CID_Code + "/" + CurrBillKey + ".jpg");
-                                WebResponse wresponse = wrequest.GetResponse();
-                                Stream stream = wresponse.GetResponseStream();
-                                img = Image.FromStream(stream);
+                                img = GetWebImage(wrequest);
                             }
                             if (imgUrl == "barcode")
                             {
                                 try
                                 {
                                     WebRequest wrequest = System.Net.WebRequest.Create(this.GetValue("SNCodeBar"));
-                                    WebResponse wresponse = wrequest.GetResponse();
-                                    Stream stream = wresponse.GetResponseStream();
-                                    img = Image.FromStream(stream);
+                                    img = GetWebImage(wrequest);
                                 }
                                 catch { }
                             }
@@ -1016,9 +1031,7 @@ namespace ClientTools
                                     for (int _i = 0; _i < hs.sign.Length; _i++)
                                     {
                                         WebRequest wrequest = System.Net.WebRequest.Create(hs.sign[_i]);
-                                        WebResponse wresponse = wrequest.GetResponse();
-                                        Stream stream = wresponse.GetResponseStream();
-                                        img = Image.FromStream(stream);
+                                        img = GetWebImage(wrequest);
                                         if (img != null)
                                         {
                                             e.Graphics.DrawImage(img, new Rectangle(vBillStruct.Table[u].Footer[j].x + left + _i * 80, YPos + vBillStruct.Table[u].Footer[j].y, vBillStruct.Table[u].Footer[j].w, vBillStruct.Table[u].Footer[j].h));
@@ -1031,9 +1044,7 @@ namespace ClientTools
                             else if (imgUrl.StartsWith("http://"))
                             {
                                 WebRequest wrequest = System.Net.WebRequest.Create(imgUrl);
-                                WebResponse wresponse = wrequest.GetResponse();
-                                Stream stream = wresponse.GetResponseStream();
-                                img = Image.FromStream(stream);
+                                img = GetWebImage(wrequest);
                             }
                             else if (System.IO.File.Exists(imgUrl))
                             {
@@ -1503,27 +1514,21 @@ namespace ClientTools
                         if (imgUrl == "qrcode")
                         {
                             WebRequest wrequest = System.Net.WebRequest.Create("http://www.erpcloud.example/userdata/qrcode/" + CID_Code + "/" + CurrBillKey + ".jpg");
-                            WebResponse wresponse = wrequest.GetResponse();
-                            Stream stream = wresponse.GetResponseStream();
-                            img = Image.FromStream(stream);
+                            img = GetWebImage(wrequest);
                         }
                         if (imgUrl == "barcode")
                         {
                             try
                             {
                                 WebRequest wrequest = System.Net.WebRequest.Create(this.GetValue("SNCodeBar"));
-                                WebResponse wresponse = wrequest.GetResponse();
-                                Stream stream = wresponse.GetResponseStream();
-                                img = Image.FromStream(stream);
+                                img = GetWebImage(wrequest);
                             }
                             catch { }
                         }
                         else if (imgUrl.StartsWith("http://"))
                         {
                             WebRequest wrequest = System.Net.WebRequest.Create(imgUrl);
-                            WebResponse wresponse = wrequest.GetResponse();
-                            Stream stream = wresponse.GetResponseStream();
-                            img = Image.FromStream(stream);
+                            img = GetWebImage(wrequest);
                         }
                         else if (System.IO.File.Exists(imgUrl))
                         {
@@ -1858,9 +1863,7 @@ namespace ClientTools
                         if (imgUrl == "qrcode")
                         {
                             WebRequest wrequest = System.Net.WebRequest.Create("http://www.erpcloud.example/userdata/qrcode/" + CID_Code + "/" + CurrBillKey + ".jpg");
-                            WebResponse wresponse = wrequest.GetResponse();
-                            Stream stream = wresponse.GetResponseStream();
-                            img = Image.FromStream(stream);
+                            img = GetWebImage(wrequest);
                         }
                         if (imgUrl == "barcode")
                         {
@@ -1882,9 +1885,7 @@ namespace ClientTools
                         else if (imgUrl.StartsWith("http://"))
                         {
                             WebRequest wrequest = System.Net.WebRequest.Create(imgUrl);
-                            WebResponse wresponse = wrequest.GetResponse();
-                            Stream stream = wresponse.GetResponseStream();
-                            img = Image.FromStream(stream);
+                            img = GetWebImage(wrequest);
                         }
                         else if (System.IO.File.Exists(imgUrl))
                         {
@@ -1907,6 +1908,8 @@ namespace ClientTools
                             e.Graphics.DrawImage(bmp, X1, Y1, W1, H1);
                         else if (img != null)
                             e.Graphics.DrawImage(img, X1, Y1, W1, H1);
+                        if (img != null) img.Dispose();
+                        if (bmp != null) bmp.Dispose();
                         break;
                     default:
                         break;
@@ -2200,7 +2203,7 @@ namespace ClientTools
             if (chkYCDY.Checked)
             {
                 GalriNex.HardID h = new GalriNex.HardID();
-                string url = "http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.remoteregist&cid=" + CID_Code + "&hardkey=" + ClientPID + "&name=" + h.getComputerName() + "&printer=" + lstPrinter.Text + "";
+                string url = "http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.remoteregist&cid=" + CID_Code + "&hardkey=" + ClientPID + "&name=" + h.getComputerName() + "&printer=" + System.Web.HttpUtility.UrlEncode(lstPrinter.Text) + "";
                 string strResult = GetUrl(url);
             }
         }
@@ -2367,20 +2370,27 @@ namespace ClientTools
         private void timerCheckServer_Tick(object sender, EventArgs e)
         {
             timerCheckServer.Enabled = false;
-            string strResult = GetUrl("http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.gettask&cid=" + CID_Code + "&hardkey=" + ClientPID + "");
-            JsonObject jso = new JsonObject(strResult);
-            if (jso["errcode"].Value == "0")
+            try
             {
-                for (int i = 0; i < jso["list"].Count; i++)
+                string strResult = GetUrl("http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.gettask&cid=" + CID_Code + "&hardkey=" + ClientPID + "");
+                JsonObject jso = new JsonObject(strResult);
+                if (jso["errcode"].Value == "0")
                 {
-                    string in_billId = jso["list"][i]["billid"].Value;
-                    string in_idkey = jso["list"][i]["billkey"].Value;
-                    string in_billcode = jso["list"][i]["billcode"].Value;
-                    this.AddLog("127.0.0.1", "远程打印", "打印单据,编号:" + in_billcode);
-                    PrintBill(in_billId, in_idkey, true);
-                    System.Threading.Thread.Sleep(10000);
-                    Application.DoEvents();
+                    for (int i = 0; i < jso["list"].Count; i++)
+                    {
+                        string in_billId = jso["list"][i]["billid"].Value;
+                        string in_idkey = jso["list"][i]["billkey"].Value;
+                        string in_billcode = jso["list"][i]["billcode"].Value;
+                        this.AddLog("127.0.0.1", "远程打印", "打印单据,编号:" + in_billcode);
+                        PrintBill(in_billId, in_idkey, true);
+                        System.Threading.Thread.Sleep(10000);
+                        Application.DoEvents();
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                this.AddLog("127.0.0.1", "错误", "获取远程打印任务失败:" + ex.Message);
             }
             timerCheckServer.Enabled = true;
         }
@@ -2393,7 +2403,7 @@ namespace ClientTools
                 if (!isRegistRemotePrinter)
                 {
                     GalriNex.HardID h = new GalriNex.HardID();
-                    string url = "http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.remoteregist&cid=" + CID_Code + "&hardkey=" + ClientPID + "&name=" + h.getComputerName() + "&printer=" + lstPrinter.Text + "";
+                    string url = "http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.remoteregist&cid=" + CID_Code + "&hardkey=" + ClientPID + "&name=" + h.getComputerName() + "&printer=" + System.Web.HttpUtility.UrlEncode(lstPrinter.Text) + "";
                     string strResult = GetUrl(url);
                     JsonObject jso = new JsonObject(strResult);
                     if (jso["errcode"].Value == "0")

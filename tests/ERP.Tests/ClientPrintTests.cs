@@ -82,6 +82,17 @@ namespace ERP.Tests
             Assert.Contains("人民币:壹万叁仟伍佰贰拾元整", pages[1]);
             Assert.Contains("经手人:张三 备注:按时送货 合计:13520.00", pages[1]);
             Assert.Contains("页:2/2", client.Pdf(() => Click("btnPrint")));
+            //printed from the preview window after it has shown every page
+            client.Ui(f => client.Control<CheckBox>("chkYL").Checked = true);
+            client.Get(Bill);
+            PrintPreviewDialog preview = client.OnUi(f => Application.OpenForms.OfType<PrintPreviewDialog>().Last());
+            client.Ui(f => { client.Control<CheckBox>("chkYL").Checked = false; preview.PrintPreviewControl.Refresh(); });
+            //as the window's print button does; Mono's button only logs, and its preview keeps the document's print controller
+            pages = client.Pdf(() => client.Ui(f => { preview.Document.PrintController = new System.Drawing.Printing.StandardPrintController(); preview.Document.Print(); })).Split('\f');
+            client.Ui(f => preview.Close());
+            Assert.Contains("单号:XS20261218001", pages[0]);
+            Assert.Contains("页:1/2", pages[0]);
+            Assert.Contains("页:2/2", pages[1]);
         }
 
         [Fact]

@@ -94,6 +94,15 @@ namespace ERP.Tests
             Thread.Sleep(2000);
             Assert.Equal(rows, client.OnUi(f => grid.Rows.Count));
             Assert.Equal(pdfs, Directory.GetFiles(client.PdfDir).Length);
+            //the server out of reach: the tick logs it and polls again
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+            try { client.Ui(f => tick.Invoke(f, new object[] { f, EventArgs.Empty })); }
+            finally { WebRequest.DefaultWebProxy = proxy; }
+            Assert.StartsWith("获取远程打印任务失败", LastLog());
+            System.Windows.Forms.Timer timer = client.Control<System.Windows.Forms.Timer>("timerCheckServer");
+            Assert.True(client.OnUi(f => timer.Enabled));
+            client.Ui(f => timer.Enabled = false);
         }
 
         [Fact]
