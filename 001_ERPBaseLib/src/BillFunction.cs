@@ -42,7 +42,7 @@ namespace ERPBaseLib
                     if (p1 > 0) st = st.Substring(0, p1);
                     //判断权限
                 }
-                if (st.IndexOf("*") >= 0 || Array.IndexOf(st.Split(new char[] { '\0', ',' }, StringSplitOptions.RemoveEmptyEntries), Auth.getUserName()) >= 0 || p<0)
+                if (st.IndexOf("*") >= 0 || Array.IndexOf(st.Split(new char[] { '\0', ',', ';', '|', ' ' }, StringSplitOptions.RemoveEmptyEntries), Auth.getUserName()) >= 0 || p<0)
                 {
                     s = s + s1;
                 }
