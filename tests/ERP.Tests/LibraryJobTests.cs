@@ -1,4 +1,4 @@
-// One test a library job (L1-L10 of JOBS.md), each on the example's demo rows (001_ERPBaseLib/example/demo.sql).
+// One test a library job (L1-L10 of JOBS.md), each on the example's demo rows (ERPBaseLib/example/demo.sql).
 using System;
 using System.IO;
 using System.Web;
@@ -13,7 +13,7 @@ namespace ERP.Tests
     {
         public LibraryJobTests()
         {
-            Open(File.ReadAllText(Path.Combine(Root, "001_ERPBaseLib/example/demo.sql")));
+            Open(File.ReadAllText(Path.Combine(Root, "ERPBaseLib/example/demo.sql")));
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace ERP.Tests
     {
         public LibraryMasterTests()
         {
-            Open(File.ReadAllText(Path.Combine(Root, "001_ERPBaseLib/example/demo.sql")));
+            Open(File.ReadAllText(Path.Combine(Root, "ERPBaseLib/example/demo.sql")));
             Login("admin");
         }
 

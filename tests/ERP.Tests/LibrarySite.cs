@@ -1,6 +1,6 @@
 // Runs library calls as ASP.NET pages do: inside an application domain made by ApplicationHost over a
-// copy of 001_ERPBaseLib/example, each call one request through the pipeline (forms cookie in, Set-Cookie out),
-// on a SQLite database made from 001_ERPBaseLib/sql/schema.sql.
+// copy of ERPBaseLib/example, each call one request through the pipeline (forms cookie in, Set-Cookie out),
+// on a SQLite database made from ERPBaseLib/sql/schema.sql.
 using System;
 using System.IO;
 using System.Linq;
@@ -29,7 +29,7 @@ namespace ERP.Tests
         static string FindRoot()
         {
             string d = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(d, "001_ERPBaseLib"))) d = Path.GetDirectoryName(d.TrimEnd('/'));
+            while (!Directory.Exists(Path.Combine(d, "ERPBaseLib"))) d = Path.GetDirectoryName(d.TrimEnd('/'));
             return d;
         }
 
@@ -39,7 +39,7 @@ namespace ERP.Tests
             if (host == null)
             {
                 Dir = Path.Combine(Path.GetTempPath(), "erp-libsite-" + Guid.NewGuid().ToString("N"));
-                string ex = Path.Combine(Root, "001_ERPBaseLib/example");
+                string ex = Path.Combine(Root, "ERPBaseLib/example");
                 foreach (string f in Directory.GetFiles(ex, "*", SearchOption.AllDirectories))
                 {
                     string to = Dir + f.Substring(ex.Length);
@@ -57,7 +57,7 @@ namespace ERP.Tests
             }
             cookie = "";
             Call(a => { File.Delete(HttpRuntime.AppDomainAppPath + "App_Data/erp.db"); return SQLServer.ExecSql(a).ToString(); },
-                File.ReadAllText(Path.Combine(Root, "001_ERPBaseLib/sql/schema.sql")) + rows);
+                File.ReadAllText(Path.Combine(Root, "ERPBaseLib/sql/schema.sql")) + rows);
         }
 
         // A new application domain over the same site, as after an application restart.
