@@ -251,7 +251,7 @@ namespace ClientTools
                     int receiveNumber = myClientSocket.Receive(result);
                     string content = Encoding.ASCII.GetString(result, 0, receiveNumber);
                     string[] vars = content.Split(',');
-                    if (vars[0].ToString() == "print")
+                    if (vars[0] == "print")
                     {
                         this.AddLog(myClientSocket.RemoteEndPoint.ToString(), "接收命令", "单据打印 ID=" + vars[2]);
                         PrintBill(vars[1], vars[2], false);
@@ -1307,7 +1307,7 @@ namespace ClientTools
             bool ShowPage = true;
             for (int i = 0; i < pc.Lines.Count; i++)
             {
-                string[] arrLine = pc.Lines[i].ToString().Split(',');
+                string[] arrLine = pc.Lines[i].Split(',');
                 switch (arrLine[0].ToLower())
                 {
                     case "printpagenum":
@@ -1823,7 +1823,7 @@ namespace ClientTools
             pc.Load();
             for (int i = 0; i < pc.Lines.Count; i++)
             {
-                string[] arrLine = pc.Lines[i].ToString().Split(',');
+                string[] arrLine = pc.Lines[i].Split(',');
                 switch (arrLine[0].ToLower())
                 {
                     case "text":

@@ -91,7 +91,7 @@ namespace ERPBaseLib
                 string[] arr = strData.Split('#');
                 if (arr.Length >= 0)
                 {
-                    return arr[0].ToString();
+                    return arr[0];
                 }
                 else
                 {
@@ -112,7 +112,7 @@ namespace ERPBaseLib
                 string[] arr = strData.Split('#');
                 if (arr.Length >= 0)
                 {
-                    return arr[1].ToString();
+                    return arr[1];
                 }
                 else
                 {
@@ -132,7 +132,7 @@ namespace ERPBaseLib
                 string[] arr = strData.Split('#');
                 if (arr.Length >= 0)
                 {
-                    return arr[2].ToString();
+                    return arr[2];
                 }
                 else
                 {
@@ -161,7 +161,7 @@ namespace ERPBaseLib
                     string[] arr = strData.Split('#');
                     if (arr.Length >= 0)
                     {
-                        return arr[3].ToString();
+                        return arr[3];
                     }
                     else
                     {
@@ -201,7 +201,7 @@ namespace ERPBaseLib
                 string[] arr = strData.Split('#');
                 if (arr.Length >= 0)
                 {
-                    return arr[4].ToString();
+                    return arr[4];
                 }
                 else
                 {

@@ -253,36 +253,36 @@ namespace ERPBaseLib
             {
                 foreach (System.Reflection.PropertyInfo pInfo in this.GetType().GetProperties())
                 {
-                    if (pInfo.PropertyType.Name.ToString().ToLower() == "int32")
+                    if (pInfo.PropertyType.Name.ToLower() == "int32")
                     {
                         int invar = 0;
                         Int32.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "double")
+                    else if (pInfo.PropertyType.Name.ToLower() == "double")
                     {
                         double invar = 0;
                         double.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "decimal")
+                    else if (pInfo.PropertyType.Name.ToLower() == "decimal")
                     {
                         decimal invar = 0;
                         decimal.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "datetime")
+                    else if (pInfo.PropertyType.Name.ToLower() == "datetime")
                     {
                         DateTime invar = DateTime.Now;
                         DateTime.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
 
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                    else if (pInfo.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                     {
                         continue;
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                    else if (pInfo.PropertyType.Name.ToLower() == "nullable`1")
                     {
                         pInfo.SetValue(this, ERPBaseLib.DbReader.HackType(dt.Rows[0][pInfo.Name], pInfo.PropertyType), null);
                     }
@@ -307,36 +307,36 @@ namespace ERPBaseLib
             {
                 foreach (System.Reflection.PropertyInfo pInfo in this.GetType().GetProperties())
                 {
-                    if (pInfo.PropertyType.Name.ToString().ToLower() == "int32")
+                    if (pInfo.PropertyType.Name.ToLower() == "int32")
                     {
                         int invar = 0;
                         Int32.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "double")
+                    else if (pInfo.PropertyType.Name.ToLower() == "double")
                     {
                         double invar = 0;
                         double.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "decimal")
+                    else if (pInfo.PropertyType.Name.ToLower() == "decimal")
                     {
                         decimal invar = 0;
                         decimal.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "datetime")
+                    else if (pInfo.PropertyType.Name.ToLower() == "datetime")
                     {
                         DateTime invar = DateTime.Now;
                         DateTime.TryParse(dt.Rows[0][pInfo.Name].ToString(), out invar);
                         pInfo.SetValue(this, invar, null);
 
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                    else if (pInfo.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                     {
                         continue;
                     }
-                    else if (pInfo.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                    else if (pInfo.PropertyType.Name.ToLower() == "nullable`1")
                     {
                         pInfo.SetValue(this, ERPBaseLib.DbReader.HackType(dt.Rows[0][pInfo.Name], pInfo.PropertyType), null);
                     }

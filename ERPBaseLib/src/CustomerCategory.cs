@@ -29,31 +29,31 @@ namespace ERPBaseLib
                 {
                     foreach (System.Reflection.PropertyInfo p in this.GetType().GetProperties())
                     {
-                        if (p.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (p.PropertyType.Name.ToLower() == "int32")
                         {
                             int i = 0;
                             int.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (p.PropertyType.Name.ToLower() == "double")
                         {
                             double i = 0;
                             double.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (p.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal i = 0;
                             decimal.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower() == "datetime")
+                        else if (p.PropertyType.Name.ToLower() == "datetime")
                         {
                             DateTime i = DateTime.Now;
                             DateTime.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (p.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }
@@ -83,31 +83,31 @@ namespace ERPBaseLib
                 {
                     foreach (System.Reflection.PropertyInfo p in this.GetType().GetProperties())
                     {
-                        if (p.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (p.PropertyType.Name.ToLower() == "int32")
                         {
                             int i = 0;
                             int.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (p.PropertyType.Name.ToLower() == "double")
                         {
                             double i = 0;
                             double.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (p.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal i = 0;
                             decimal.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower() == "datetime")
+                        else if (p.PropertyType.Name.ToLower() == "datetime")
                         {
                             DateTime i = DateTime.Now;
                             DateTime.TryParse(tb.Rows[0][p.Name].ToString(), out i);
                             p.SetValue(this, i, null);
                         }
-                        else if (p.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (p.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }

@@ -223,20 +223,20 @@ namespace ERPBaseLib
                 foreach (System.Reflection.PropertyInfo prog in props)
                 {
                     //判断类型
-                    if (prog.PropertyType.Name.ToString().ToLower() == "int32")
+                    if (prog.PropertyType.Name.ToLower() == "int32")
                     {
                         int outer = 0;
                         int.TryParse(dt.Rows[0][prog.Name].ToString(), out outer);
                         prog.SetValue(this, outer, null);
 
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "double")
+                    else if (prog.PropertyType.Name.ToLower() == "double")
                     {
                         double outer = 0;
                         double.TryParse(dt.Rows[0][prog.Name].ToString(), out outer);
                         prog.SetValue(this, outer, null);
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "decimal")
+                    else if (prog.PropertyType.Name.ToLower() == "decimal")
                     {
 
                         decimal dToV = 0;
@@ -245,7 +245,7 @@ namespace ERPBaseLib
 
 
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "datetime")
+                    else if (prog.PropertyType.Name.ToLower() == "datetime")
                     {
 
                         DateTime outer;
@@ -254,11 +254,11 @@ namespace ERPBaseLib
 
 
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                    else if (prog.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                     {
                         continue;
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                    else if (prog.PropertyType.Name.ToLower() == "nullable`1")
                     {
 
                         prog.SetValue(this, DbReader.HackType(dt.Rows[0][prog.Name], prog.PropertyType), null);
@@ -291,20 +291,20 @@ namespace ERPBaseLib
                 foreach (System.Reflection.PropertyInfo prog in props)
                 {
                     //判断类型
-                    if (prog.PropertyType.Name.ToString().ToLower() == "int32")
+                    if (prog.PropertyType.Name.ToLower() == "int32")
                     {
                         int outer = 0;
                         int.TryParse(dt.Rows[0][prog.Name].ToString(), out outer);
                         prog.SetValue(this, outer, null);
 
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "double")
+                    else if (prog.PropertyType.Name.ToLower() == "double")
                     {
                         double outer = 0;
                         double.TryParse(dt.Rows[0][prog.Name].ToString(), out outer);
                         prog.SetValue(this, outer, null);
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "decimal")
+                    else if (prog.PropertyType.Name.ToLower() == "decimal")
                     {
 
                         decimal dToV = 0;
@@ -313,7 +313,7 @@ namespace ERPBaseLib
 
 
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "datetime")
+                    else if (prog.PropertyType.Name.ToLower() == "datetime")
                     {
 
                         DateTime outer;
@@ -322,11 +322,11 @@ namespace ERPBaseLib
 
 
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                    else if (prog.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                     {
                         continue;
                     }
-                    else if (prog.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                    else if (prog.PropertyType.Name.ToLower() == "nullable`1")
                     {
 
                         prog.SetValue(this, DbReader.HackType(dt.Rows[0][prog.Name], prog.PropertyType), null);

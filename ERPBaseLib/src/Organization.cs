@@ -87,38 +87,38 @@ namespace ERPBaseLib
         {
             string sqlwhere = "Select * FROM BPMS_Organization Where OrganizationId='" + EscapeSql(key) + "' AND ISNULL(DeleteMark,0)<>1";
             DataTable dt = SQLServer.Query(sqlwhere);
-            if (((dt)!= null) )
+            if (dt != null)
             {
-                if ((dt.Rows.Count == 1))
+                if (dt.Rows.Count == 1)
                 {
                      System.Reflection.PropertyInfo[] properties = this.GetType().GetProperties();
                      foreach (System.Reflection.PropertyInfo PI in properties)
                      {
-                         if (PI.PropertyType.Name.ToString().ToLower() == "int32")
+                         if (PI.PropertyType.Name.ToLower() == "int32")
                          {
                              int ic = 0 ;
                              int.TryParse(dt.Rows[0][PI.Name].ToString() ,out ic  );
                              PI.SetValue(this, ic, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower() == "double")
+                         else if (PI.PropertyType.Name.ToLower() == "double")
                          {
                              double dc  = 0 ;
                              double.TryParse(dt.Rows[0][PI.Name].ToString(), out dc );
                              PI.SetValue(this, dc, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower() == "decimal")
+                         else if (PI.PropertyType.Name.ToLower() == "decimal")
                          {
                              decimal dec = 0;
                              decimal.TryParse(dt.Rows[0][PI.Name].ToString(), out dec );
                              PI.SetValue(this, dec, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower() == "datetime")
+                         else if (PI.PropertyType.Name.ToLower() == "datetime")
                          {
                              DateTime datec ;
                              DateTime.TryParse(dt.Rows[0][PI.Name].ToString(), out datec);
                              PI.SetValue(this, datec, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                         else if (PI.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                          {
                              continue;
                          }
@@ -135,38 +135,38 @@ namespace ERPBaseLib
         {
             string sqlwhere = "Select * FROM BPMS_Organization Where OrganizationId='" + EscapeSql(key) + "' AND ISNULL(DeleteMark,0)<>1";
             DataTable dt = SQLServer.Query(sqlwhere);
-            if (((dt)!= null) )
+            if (dt != null)
             {
-                if ((dt.Rows.Count == 1))
+                if (dt.Rows.Count == 1)
                 {
                      System.Reflection.PropertyInfo[] properties = this.GetType().GetProperties();
                      foreach (System.Reflection.PropertyInfo PI in properties)
                      {
-                         if (PI.PropertyType.Name.ToString().ToLower() == "int32")
+                         if (PI.PropertyType.Name.ToLower() == "int32")
                          {
                              int ic = 0 ;
                              int.TryParse(dt.Rows[0][PI.Name].ToString() ,out ic  );
                              PI.SetValue(this, ic, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower() == "double")
+                         else if (PI.PropertyType.Name.ToLower() == "double")
                          {
                              double dc  = 0 ;
                              double.TryParse(dt.Rows[0][PI.Name].ToString(), out dc );
                              PI.SetValue(this, dc, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower() == "decimal")
+                         else if (PI.PropertyType.Name.ToLower() == "decimal")
                          {
                              decimal dec = 0;
                              decimal.TryParse(dt.Rows[0][PI.Name].ToString(), out dec );
                              PI.SetValue(this, dec, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower() == "datetime")
+                         else if (PI.PropertyType.Name.ToLower() == "datetime")
                          {
                              DateTime datec ;
                              DateTime.TryParse(dt.Rows[0][PI.Name].ToString(), out datec);
                              PI.SetValue(this, datec, null);
                          }
-                         else if (PI.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                         else if (PI.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                          {
                              continue;
                          }
@@ -217,18 +217,18 @@ namespace ERPBaseLib
             string strsql = "";
             strsql = "Select code from BPMS_Organization Where ParentId='" + EscapeSql(OrganizationId) +"'" ;
             DataTable dt = SQLServer.Query(strsql);
-            if (((dt)!= null) )
+            if (dt != null)
             {
-                if ((dt.Rows.Count > 0))
+                if (dt.Rows.Count > 0)
                 {
                     return -1;
                 }
             }
             strsql = "Select code from BPMS_Employee Where CompanyId='" + EscapeSql(OrganizationId) + "' OR DepartmentId='" + EscapeSql(OrganizationId) + "' OR WorkgroupId='" + EscapeSql(OrganizationId) + "'";
             dt = SQLServer.Query(strsql);
-            if (((dt)!= null) )
+            if (dt != null)
             {
-                if ((dt.Rows.Count > 0))
+                if (dt.Rows.Count > 0)
                 {
                     return -1;
                 }

@@ -77,25 +77,25 @@ namespace ERPBaseLib
 
                     foreach (var item in this.GetType().GetProperties())
                     {
-                        if (item.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (item.PropertyType.Name.ToLower() == "int32")
                         {
                             int def = 0;
                             int.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (item.PropertyType.Name.ToLower() == "double")
                         {
                             double def = 0f;
                             double.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (item.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal def = 0;
                             decimal.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (item.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }
@@ -260,25 +260,25 @@ namespace ERPBaseLib
 
                     foreach (var item in this.GetType().GetProperties())
                     {
-                        if (item.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (item.PropertyType.Name.ToLower() == "int32")
                         {
                             int def = 0;
                             int.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (item.PropertyType.Name.ToLower() == "double")
                         {
                             double def = 0f;
                             double.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (item.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal def = 0;
                             decimal.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (item.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }

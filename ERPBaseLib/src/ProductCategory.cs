@@ -39,31 +39,31 @@ namespace ERPBaseLib
                 {
                     foreach (var item in this.GetType().GetProperties())
                     {
-                        if (item.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (item.PropertyType.Name.ToLower() == "int32")
                         {
                             int def = 0;
                             int.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (item.PropertyType.Name.ToLower() == "double")
                         {
                             double def = 0f;
                             double.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (item.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal def = 0;
                             decimal.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (item.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }
                         else
                         {
-                            if (item.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                            if (item.PropertyType.Name.ToLower() == "nullable`1")
                             {
                                 item.SetValue(this, DbReader.HackType(dtRe.Rows[0][item.Name], item.PropertyType), null);
                             }
@@ -89,31 +89,31 @@ namespace ERPBaseLib
                 {
                     foreach (var item in this.GetType().GetProperties())
                     {
-                        if (item.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (item.PropertyType.Name.ToLower() == "int32")
                         {
                             int def = 0;
                             int.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (item.PropertyType.Name.ToLower() == "double")
                         {
                             double def = 0f;
                             double.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (item.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal def = 0;
                             decimal.TryParse(dtRe.Rows[0][item.Name].ToString(), out def);
                             item.SetValue(this, def, null);
                         }
-                        else if (item.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (item.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }
                         else
                         {
-                            if (item.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                            if (item.PropertyType.Name.ToLower() == "nullable`1")
                             {
                                 item.SetValue(this, DbReader.HackType(dtRe.Rows[0][item.Name], item.PropertyType), null);
                             }

@@ -136,29 +136,29 @@ namespace ERPBaseLib
                 {
                     foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties())
                     {
-                        if (pi.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (pi.PropertyType.Name.ToLower() == "int32")
                         {
                             int val = 0;
                             int.TryParse(myTable.Rows[0][pi.Name].ToString(), out val);
                             pi.SetValue(this, val, null);
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (pi.PropertyType.Name.ToLower() == "double")
                         {
                             double val = 0;
                             double.TryParse(myTable.Rows[0][pi.Name].ToString(), out val);
                             pi.SetValue(this, val, null);
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (pi.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal val = 0;
                             decimal.TryParse(myTable.Rows[0][pi.Name].ToString(), out val);
                             pi.SetValue(this, val, null);
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (pi.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                        else if (pi.PropertyType.Name.ToLower() == "nullable`1")
                         {
                             pi.SetValue(this, DbReader.HackType(myTable.Rows[0][pi.Name], pi.PropertyType), null);
                         }else{
@@ -179,29 +179,29 @@ namespace ERPBaseLib
                 {
                     foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties())
                     {
-                        if (pi.PropertyType.Name.ToString().ToLower() == "int32")
+                        if (pi.PropertyType.Name.ToLower() == "int32")
                         {
                             int val = 0;
                             int.TryParse(myTable.Rows[0][pi.Name].ToString(), out val);
                             pi.SetValue(this, val, null);
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower() == "double")
+                        else if (pi.PropertyType.Name.ToLower() == "double")
                         {
                             double val = 0;
                             double.TryParse(myTable.Rows[0][pi.Name].ToString(), out val);
                             pi.SetValue(this, val, null);
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower() == "decimal")
+                        else if (pi.PropertyType.Name.ToLower() == "decimal")
                         {
                             decimal val = 0;
                             decimal.TryParse(myTable.Rows[0][pi.Name].ToString(), out val);
                             pi.SetValue(this, val, null);
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower().Substring(0, 4) == "list")
+                        else if (pi.PropertyType.Name.ToLower().Substring(0, 4) == "list")
                         {
                             continue;
                         }
-                        else if (pi.PropertyType.Name.ToString().ToLower() == "nullable`1")
+                        else if (pi.PropertyType.Name.ToLower() == "nullable`1")
                         {
                             pi.SetValue(this, DbReader.HackType(myTable.Rows[0][pi.Name], pi.PropertyType), null);
                         }
