@@ -22,7 +22,7 @@ namespace ERPBaseLib
                         GROUP BY szType";
             SqlParameter[] sqlParams = new SqlParameter[]{
                 new SqlParameter("@kmCode", code),
-                new SqlParameter("@d1", d1.ToString("yyy-MM-dd 00:00:00")),
+                new SqlParameter("@d1", d1.ToString("yyyy-MM-dd 00:00:00")),
                 new SqlParameter("@d2", d2.ToString("yyyy-MM-dd 23:59:59")),
                 new SqlParameter("@CID_CODE", cid)
             };
