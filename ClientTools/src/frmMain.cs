@@ -365,10 +365,6 @@ namespace ClientTools
                     pd.DefaultPageSettings.Margins.Left = 3;
                     pd.DefaultPageSettings.Margins.Top = 3;
                     pd.DefaultPageSettings.Margins.Bottom = 3;
-                    int top = pd.DefaultPageSettings.Margins.Top;
-                    int left = pd.DefaultPageSettings.Margins.Left;
-                    int right = pd.DefaultPageSettings.Margins.Right;
-                    int bottom = pd.DefaultPageSettings.Margins.Bottom;
                     pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                     pd.PrintPage += new PrintPageEventHandler(this.OnPrintBillFromNetwork);
                     pd.BeginPrint += new PrintEventHandler(this.OnBeginPrintBill);
@@ -476,10 +472,6 @@ namespace ClientTools
                 pd.DefaultPageSettings.Margins.Left = 3;
                 pd.DefaultPageSettings.Margins.Top = 3;
                 pd.DefaultPageSettings.Margins.Bottom = 3;
-                int top = pd.DefaultPageSettings.Margins.Top;
-                int left = pd.DefaultPageSettings.Margins.Left;
-                int right = pd.DefaultPageSettings.Margins.Right;
-                int bottom = pd.DefaultPageSettings.Margins.Bottom;
 
                 pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                 pd.PrintPage += new PrintPageEventHandler(this.OnPrintBillFromNetwork);
@@ -561,10 +553,6 @@ namespace ClientTools
                 pd.DefaultPageSettings.Margins.Left = 5;
                 pd.DefaultPageSettings.Margins.Top = 15;
                 pd.DefaultPageSettings.Margins.Bottom = 15;
-                int top = pd.DefaultPageSettings.Margins.Top;
-                int left = pd.DefaultPageSettings.Margins.Left;
-                int right = pd.DefaultPageSettings.Margins.Right;
-                int bottom = pd.DefaultPageSettings.Margins.Bottom;
                 pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                 pd.PrintPage += new PrintPageEventHandler(this.OnPrintBillFromNetwork);
                 pd.BeginPrint += new PrintEventHandler(this.OnBeginPrintBill);
@@ -639,10 +627,6 @@ namespace ClientTools
                 pd.DefaultPageSettings.Margins.Left = 3;
                 pd.DefaultPageSettings.Margins.Top = 3;
                 pd.DefaultPageSettings.Margins.Bottom = 3;
-                int top = pd.DefaultPageSettings.Margins.Top;
-                int left = pd.DefaultPageSettings.Margins.Left;
-                int right = pd.DefaultPageSettings.Margins.Right;
-                int bottom = pd.DefaultPageSettings.Margins.Bottom;
                 pd.PrinterSettings.PrinterName = this.lstPrinter.Text;
                 pd.PrintPage += new PrintPageEventHandler(this.OnPrintBarCode);
                 CurrRowIndex = 0;
@@ -2204,7 +2188,7 @@ namespace ClientTools
             {
                 GalriNex.HardID h = new GalriNex.HardID();
                 string url = "http://www.erpcloud.example/so/ueapi.ashx?action=ue.erp.printer.remoteregist&cid=" + CID_Code + "&hardkey=" + ClientPID + "&name=" + h.getComputerName() + "&printer=" + System.Web.HttpUtility.UrlEncode(lstPrinter.Text) + "";
-                string strResult = GetUrl(url);
+                GetUrl(url);
             }
         }
 
